@@ -1,0 +1,247 @@
+using System;
+using System.Collections;
+using System.Runtime.InteropServices;
+
+using ASCOM;
+using ASCOM.DeviceInterface;
+
+namespace ASCOM.MeldaVo
+{
+    //
+    // Your driver's DeviceID is ASCOM.MeldaVo.SafetyMonitor
+    //
+    // The Guid attribute sets the CLSID for ASCOM.MeldaVo.SafetyMonitor
+    // The ClassInterface/None attribute prevents an empty interface called
+    // _MeldaVoSafetyMonitor from being created and used as the [default] interface
+    //
+    [ServedClassName("MeldaVo Server")]
+    [Guid("3040900c-416f-4509-882a-6939b9d9f319")]
+    [ComVisible(true)]
+    [ProgId("ASCOM.MeldaVo.SafetyMonitor")]
+    [ClassInterface(ClassInterfaceType.None)]
+    public class SafetyMonitor : ReferenceCountedObjectBase, ISafetyMonitor
+    {
+        bool realDriverExists = false;
+        private delegate System.Windows.Forms.DialogResult SetupDialogShower();
+
+        private void CheckRealDriverExists()
+        {
+            // The real driver is created once per hub object and then reused, until Dispose clears
+            // the flag. While no driver has been picked, every forwarded member throws instead of
+            // returning a default value.
+            if (!realDriverExists)
+            {
+                string progId = SharedResources.ProgIdSafetyMonitor;
+                // An empty ProgId means no driver has been picked in the dialog yet.
+                if (progId == "")
+                {
+                    throw new System.ApplicationException("No Safety Monitor driver has been selected yet.");
+                }
+                // The driver is kept in SharedResources, not in this object, so the field is
+                // shared by all hub objects; each hub that has not yet created it here replaces it
+                // with a new instance.
+                SharedResources.RealSafetyMonitor = new ASCOM.DriverAccess.SafetyMonitor(progId);
+                realDriverExists = true;
+            }
+        }
+
+        public SafetyMonitor()
+        {
+            Jalrobex.EventLogger.LogInfo("Creating Safety Monitor object");
+            // The profile is created and its DeviceType set, but it is not used after that.
+            ASCOM.Utilities.Profile profile = new ASCOM.Utilities.Profile();
+            profile.DeviceType = "SafetyMonitor";
+        }
+
+        //
+        // PUBLIC COM INTERFACE ISafetyMonitor IMPLEMENTATION
+        //
+
+        #region Common properties and methods.
+
+        /// <summary>
+        /// Displays the driver picker dialog, on the thread of the first open form if there is one.
+        /// </summary>
+        public void SetupDialog()
+        {
+            DriverPicker.Form1 mydlg = new DriverPicker.Form1();
+            System.Windows.Forms.FormCollection ff = System.Windows.Forms.Application.OpenForms;
+            System.Windows.Forms.DialogResult my_result = System.Windows.Forms.DialogResult.None;
+            // With no open forms there is no UI thread to marshal to, so the dialog runs on the
+            // calling thread.
+            if (ff.Count >= 1)
+            {
+                SetupDialogShower setupdlg = new SetupDialogShower(mydlg.ShowDialog);
+                // Runs ShowDialog on the thread that owns the first open form, so the dialog is
+                // created on the UI thread that already exists; the boxed DialogResult that Invoke
+                // returns is unboxed here.
+                my_result = (System.Windows.Forms.DialogResult)ff[0].Invoke(setupdlg);
+            }
+            else
+            {
+                my_result = mydlg.ShowDialog();
+            }
+            // Nothing is stored on OK: the profile is created and its DeviceType set, and no value
+            // is written.
+            if (my_result == System.Windows.Forms.DialogResult.OK)
+            {
+                ASCOM.Utilities.Profile setProgIDProfile = new ASCOM.Utilities.Profile();
+                setProgIDProfile.DeviceType = "SafetyMonitor";
+            }
+        }
+
+        public ArrayList SupportedActions
+        {
+            get
+            {
+                CheckRealDriverExists();
+                // Members of the common driver interface go through the AscomDriver base type of
+                // the DriverAccess wrapper; IsSafe, which belongs only to a safety monitor, is
+                // called on the wrapper directly.
+                return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealSafetyMonitor).SupportedActions;
+            }
+        }
+
+        public String Action(string actionName, string actionParameters)
+        {
+            CheckRealDriverExists();
+            return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealSafetyMonitor).Action(actionName, actionParameters);
+        }
+
+        public void CommandBlind(string command, bool raw)
+        {
+            CheckRealDriverExists();
+            ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealSafetyMonitor).CommandBlind(command, raw);
+        }
+
+        public bool CommandBool(string command, bool raw)
+        {
+            CheckRealDriverExists();
+            return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealSafetyMonitor).CommandBool(command, raw);
+        }
+
+        public string CommandString(string command, bool raw)
+        {
+            CheckRealDriverExists();
+            return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealSafetyMonitor).CommandString(command, raw);
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                Jalrobex.EventLogger.LogInfo("Disposing of SafetyMonitor driver. Setting SafetyMonitor realDriverExists to false");
+                // The flag is cleared first, so the next call creates a new driver even if
+                // disposing the old one throws.
+                realDriverExists = false;
+                ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealSafetyMonitor).Dispose();
+                SharedResources.RealSafetyMonitor = null;
+            }
+            catch { }
+        }
+
+        /// <summary>
+        /// Set True to connect, False to disconnect.
+        /// Reading the property returns the connected state kept by this hub.
+        /// </summary>
+        /// <value><c>true</c> if connected; otherwise, <c>false</c>.</value>
+        public bool Connected
+        {
+            // Reads the state this hub keeps in SharedResources and does not ask the real driver,
+            // so it can differ from what the real driver reports.
+            get
+            {
+                CheckRealDriverExists();
+                return SharedResources.SafetyMonitorConnected;
+            }
+            // Only the shared flag is set; Connected is never passed to the real driver. The call
+            // still fails if no driver has been picked.
+            set
+            {
+                Jalrobex.EventLogger.LogInfo("Setting SafetyMonitor Driver Connected state to " + value.ToString());
+                CheckRealDriverExists();
+                SharedResources.SafetyMonitorConnected = value;
+            }
+        }
+
+        /// <summary>
+        /// Returns a description of the device, such as manufacturer and model number. Any ASCII characters may be used.
+        /// </summary>
+        /// <value>The description.</value>
+        public string Description
+        {
+            get
+            {
+                CheckRealDriverExists();
+                return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealSafetyMonitor).Description;
+            }
+        }
+
+        /// <summary>
+        /// Returns a description of the driver. Any ASCII characters may be used.
+        /// </summary>
+        /// <value>The device info.</value>
+        public string DriverInfo
+        {
+            get
+            {
+                CheckRealDriverExists();
+                return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealSafetyMonitor).DriverInfo;
+            }
+        }
+
+        /// <summary>
+        /// Returns a string containing only the major and minor version of the driver.
+        /// </summary>
+        /// <value>The driver version.</value>
+        public string DriverVersion
+        {
+            get
+            {
+                CheckRealDriverExists();
+                return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealSafetyMonitor).DriverVersion;
+            }
+        }
+
+        /// <summary>
+        /// Returns the interface version of the selected driver.
+        /// </summary>
+        /// <value>The interface version.</value>
+        public Int16 InterfaceVersion
+        {
+            get
+            {
+                CheckRealDriverExists();
+                return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealSafetyMonitor).InterfaceVersion;
+            }
+        }
+
+        /// <summary>
+        /// The short name of the driver, for display purposes
+        /// </summary>
+        /// <value>The name.</value>
+        public string Name
+        {
+            get
+            {
+                CheckRealDriverExists();
+                return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealSafetyMonitor).Name;
+            }
+        }
+        #endregion
+
+        #region ISafetyMonitor Implementation
+
+        public bool IsSafe
+        {
+            get
+            {
+                CheckRealDriverExists();
+                return SharedResources.RealSafetyMonitor.IsSafe;
+            }
+        }
+
+        #endregion
+
+    }
+}
