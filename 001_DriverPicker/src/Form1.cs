@@ -57,62 +57,62 @@ namespace DriverPicker
         /// under this ID, not under the real driver's ID. The *_ID_KEY constant beside it is the
         /// value name inside that entry.
         /// </summary>
-        const string AADS_ROT_ID = "ASCOM.Jalrobex ASCOM.Rotator";      //ASCOM DeviceID (COM ProgID) for this driver
+        const string AADS_ROT_ID = "ASCOM.MeldaVo.Rotator";      //ASCOM DeviceID (COM ProgID) for this driver
         const string ROT_ID_KEY = "RotatorDriverID";
 
-        const string AADS_TELE_ID = "ASCOM.Jalrobex ASCOM.Telescope";      //ASCOM DeviceID (COM ProgID) for this driver
+        const string AADS_TELE_ID = "ASCOM.MeldaVo.Telescope";      //ASCOM DeviceID (COM ProgID) for this driver
         const string TELE_ID_KEY = "TelescopeDriverID";
 
-        const string AADS_FOC_ID = "ASCOM.Jalrobex ASCOM.Focuser";      //ASCOM DeviceID (COM ProgID) for this driver
+        const string AADS_FOC_ID = "ASCOM.MeldaVo.Focuser";      //ASCOM DeviceID (COM ProgID) for this driver
         const string FOC_ID_KEY = "FocuserDriverID";
         
-        const string AADS_FW_ID = "ASCOM.Jalrobex ASCOM.FilterWheel";      //ASCOM DeviceID (COM ProgID) for this driver
+        const string AADS_FW_ID = "ASCOM.MeldaVo.FilterWheel";      //ASCOM DeviceID (COM ProgID) for this driver
         const string FW_ID_KEY = "FilterWheelDriverID";
         
-        const string AADS_CAM_ID = "ASCOM.Jalrobex ASCOM.Camera";      //ASCOM DeviceID (COM ProgID) for this driver
+        const string AADS_CAM_ID = "ASCOM.MeldaVo.Camera";      //ASCOM DeviceID (COM ProgID) for this driver
         const string CAM_ID_KEY = "CameraDriverID";
 
-        const string AADS_SWI_ID = "ASCOM.Jalrobex ASCOM.Switch";      //ASCOM DeviceID (COM ProgID) for this driver
+        const string AADS_SWI_ID = "ASCOM.MeldaVo.Switch";      //ASCOM DeviceID (COM ProgID) for this driver
         const string SWI_ID_KEY = "SwitchDriverID";
 
-        const string AADS_DOME_ID = "ASCOM.Jalrobex ASCOM.Dome";      //ASCOM DeviceID (COM ProgID) for this driver
+        const string AADS_DOME_ID = "ASCOM.MeldaVo.Dome";      //ASCOM DeviceID (COM ProgID) for this driver
         const string DOME_ID_KEY = "DomeDriverID";
 
-        const string AADS_VID_ID = "ASCOM.Jalrobex ASCOM.Video";      //ASCOM DeviceID (COM ProgID) for this driver
+        const string AADS_VID_ID = "ASCOM.MeldaVo.Video";      //ASCOM DeviceID (COM ProgID) for this driver
         const string VID_ID_KEY = "VideoDriverID";
 
-        const string AADS_SAFE_ID = "ASCOM.Jalrobex ASCOM.SafetyMonitor";      //ASCOM DeviceID (COM ProgID) for this driver
+        const string AADS_SAFE_ID = "ASCOM.MeldaVo.SafetyMonitor";      //ASCOM DeviceID (COM ProgID) for this driver
         const string SAFE_ID_KEY = "SafetyMonitorDriverID";
 
-        const string AADS_OBSCON_ID = "ASCOM.Jalrobex ASCOM.ObservingConditions";      //ASCOM DeviceID (COM ProgID) for this driver
+        const string AADS_OBSCON_ID = "ASCOM.MeldaVo.ObservingConditions";      //ASCOM DeviceID (COM ProgID) for this driver
         const string OBSCON_ID_KEY = "ObservingConditionsDriverID";
 
 
 
 
-        const string OAS_ROT2_ID = "ASCOM.Jalrobex ASCOM 2.Rotator";      //ASCOM DeviceID (COM ProgID) for this driver
+        const string OAS_ROT2_ID = "ASCOM.MeldaVo 2.Rotator";      //ASCOM DeviceID (COM ProgID) for this driver
         /// <summary>
         /// This is the same value name as ROT_ID_KEY. The two hub instances are told apart only by
         /// the driver ID passed next to it, never by the value name.
         /// </summary>
         const string ROT2_ID_KEY = "RotatorDriverID";
         
-        const string OAS_FOC2_ID = "ASCOM.Jalrobex ASCOM 2.Focuser";      //ASCOM DeviceID (COM ProgID) for this driver
+        const string OAS_FOC2_ID = "ASCOM.MeldaVo 2.Focuser";      //ASCOM DeviceID (COM ProgID) for this driver
         const string FOC2_ID_KEY = "FocuserDriverID";
         
-        const string OAS_FW2_ID = "ASCOM.Jalrobex ASCOM 2.FilterWheel";      //ASCOM DeviceID (COM ProgID) for this driver
+        const string OAS_FW2_ID = "ASCOM.MeldaVo 2.FilterWheel";      //ASCOM DeviceID (COM ProgID) for this driver
         const string FW2_ID_KEY = "FilterWheelDriverID";
         
-        const string OAS_CAM2_ID = "ASCOM.Jalrobex ASCOM 2.Camera";      //ASCOM DeviceID (COM ProgID) for this driver
+        const string OAS_CAM2_ID = "ASCOM.MeldaVo 2.Camera";      //ASCOM DeviceID (COM ProgID) for this driver
         const string CAM2_ID_KEY = "CameraDriverID";
 
-        const string OAS_SWI2_ID = "ASCOM.Jalrobex ASCOM 2.Switch";      //ASCOM DeviceID (COM ProgID) for this driver
+        const string OAS_SWI2_ID = "ASCOM.MeldaVo 2.Switch";      //ASCOM DeviceID (COM ProgID) for this driver
         const string SWI2_ID_KEY = "SwitchDriverID";
 
-        const string OAS_VID2_ID = "ASCOM.Jalrobex ASCOM 2.Video";      //ASCOM DeviceID (COM ProgID) for this driver
+        const string OAS_VID2_ID = "ASCOM.MeldaVo 2.Video";      //ASCOM DeviceID (COM ProgID) for this driver
         const string VID2_ID_KEY = "VideoDriverID";
 
-        const string OAS_SAFE2_ID = "ASCOM.Jalrobex ASCOM 2.SafetyMonitor";      //ASCOM DeviceID (COM ProgID) for this driver
+        const string OAS_SAFE2_ID = "ASCOM.MeldaVo 2.SafetyMonitor";      //ASCOM DeviceID (COM ProgID) for this driver
         const string SAFE2_ID_KEY = "SafetyMonitorDriverID";
         #endregion
 
@@ -299,7 +299,7 @@ namespace DriverPicker
                 // This rejects the hub itself. Every ID in the Identifiers region contains this
                 // substring, and the instance-2 IDs only add " 2" after it, so one test rejects
                 // either hub instance. The match is ordinal and case-sensitive.
-                if (cameraID.Contains("Jalrobex ASCOM"))
+                if (cameraID.Contains("ASCOM.MeldaVo"))
                 {
                     MessageBox.Show("You cannot select the MeldaVo Server here. Select the actual driver that you want the MeldaVo Server to use.", "Unacceptable Choice");
                     this.Enabled = true;
@@ -369,7 +369,7 @@ namespace DriverPicker
                     return;
                 }
 
-                if (cameraID.Contains("Jalrobex ASCOM"))
+                if (cameraID.Contains("ASCOM.MeldaVo"))
                 {
                     MessageBox.Show("You cannot select the MeldaVo Server here. Select the actual driver that you want the MeldaVo Server to use.", "Unacceptable Choice");
                     this.Enabled = true;
@@ -426,7 +426,7 @@ namespace DriverPicker
                     return;
                 }
 
-                if (cameraID.Contains("Jalrobex ASCOM"))
+                if (cameraID.Contains("ASCOM.MeldaVo"))
                 {
                     MessageBox.Show("You cannot select the MeldaVo Server here. Select the actual driver that you want the MeldaVo Server to use.", "Unacceptable Choice");
                     this.Enabled = true;
@@ -482,7 +482,7 @@ namespace DriverPicker
                     return;
                 }
 
-                if (cameraID.Contains("Jalrobex ASCOM"))
+                if (cameraID.Contains("ASCOM.MeldaVo"))
                 {
                     MessageBox.Show("You cannot select the MeldaVo Server here. Select the actual driver that you want the MeldaVo Server to use.", "Unacceptable Choice");
                     this.Enabled = true;
@@ -539,7 +539,7 @@ namespace DriverPicker
                     return;
                 }
 
-                if (cameraID.Contains("Jalrobex ASCOM"))
+                if (cameraID.Contains("ASCOM.MeldaVo"))
                 {
                     MessageBox.Show("You cannot select the MeldaVo Server here. Select the actual driver that you want the MeldaVo Server to use.", "Unacceptable Choice");
                     this.Enabled = true;
@@ -595,7 +595,7 @@ namespace DriverPicker
                 return;
             }
 
-            if (cameraID.Contains("Jalrobex ASCOM"))
+            if (cameraID.Contains("ASCOM.MeldaVo"))
             {
                 MessageBox.Show("You cannot select the MeldaVo Server here. Select the actual driver that you want the MeldaVo Server to use.", "Unacceptable Choice");
                 this.Enabled = true;
@@ -644,7 +644,7 @@ namespace DriverPicker
             }
 
 
-            if (cameraID.Contains("Jalrobex ASCOM"))
+            if (cameraID.Contains("ASCOM.MeldaVo"))
             {
                 MessageBox.Show("You cannot select the Jalrobex ASCOM Server here. Select the actual driver that you want the Jalrobex ASCOM Server to use.", "Unacceptable Choice");
                 this.Enabled = true;
@@ -691,7 +691,7 @@ namespace DriverPicker
                 return;
             }
 
-            if (cameraID.Contains("Jalrobex ASCOM"))
+            if (cameraID.Contains("ASCOM.MeldaVo"))
             {
                 MessageBox.Show("You cannot select the Jalrobex ASCOM Server here. Select the actual driver that you want the Jalrobex ASCOM Server to use.", "Unacceptable Choice");
                 this.Enabled = true;
@@ -738,7 +738,7 @@ namespace DriverPicker
                 return;
             }
 
-            if (cameraID.Contains("Jalrobex ASCOM"))
+            if (cameraID.Contains("ASCOM.MeldaVo"))
             {
                 MessageBox.Show("You cannot select the Jalrobex ASCOM Server here. Select the actual driver that you want the Jalrobex ASCOM Server to use.", "Unacceptable Choice");
                 this.Enabled = true;
@@ -787,7 +787,7 @@ namespace DriverPicker
                 return;
             }
 
-            if (cameraID.Contains("Jalrobex ASCOM"))
+            if (cameraID.Contains("ASCOM.MeldaVo"))
             {
                 MessageBox.Show("You cannot select the Jalrobex ASCOM Server here. Select the actual driver that you want the Jalrobex ASCOM Server to use.", "Unacceptable Choice");
                 this.Enabled = true;
@@ -838,7 +838,7 @@ namespace DriverPicker
                     return;
                 }
 
-                if (cameraID.Contains("Jalrobex ASCOM"))
+                if (cameraID.Contains("ASCOM.MeldaVo"))
                 {
                     MessageBox.Show("You cannot select the MeldaVo Server here. Select the actual driver that you want the MeldaVo Server to use.", "Unacceptable Choice");
                     this.Enabled = true;
@@ -893,7 +893,7 @@ namespace DriverPicker
                     return;
                 }
 
-                if (cameraID.Contains("Jalrobex ASCOM"))
+                if (cameraID.Contains("ASCOM.MeldaVo"))
                 {
                     MessageBox.Show("You cannot select the MeldaVo Server here. Select the actual driver that you want the MeldaVo Server to use.", "Unacceptable Choice");
                     this.Enabled = true;
@@ -955,7 +955,7 @@ namespace DriverPicker
                     return;
                 }
 
-                if (cameraID.Contains("Jalrobex ASCOM"))
+                if (cameraID.Contains("ASCOM.MeldaVo"))
                 {
                     MessageBox.Show("You cannot select the MeldaVo Server here. Select the actual driver that you want the MeldaVo Server to use.", "Unacceptable Choice");
                     this.Enabled = true;
@@ -1012,7 +1012,7 @@ namespace DriverPicker
                     return;
                 }
 
-                if (cameraID.Contains("Jalrobex ASCOM"))
+                if (cameraID.Contains("ASCOM.MeldaVo"))
                 {
                     MessageBox.Show("You cannot select the MeldaVo Server here. Select the actual driver that you want the MeldaVo Server to use.", "Unacceptable Choice");
                     this.Enabled = true;
@@ -1066,7 +1066,7 @@ namespace DriverPicker
                 return;
             }
 
-            if (cameraID.Contains("Jalrobex ASCOM"))
+            if (cameraID.Contains("ASCOM.MeldaVo"))
             {
                 MessageBox.Show("You cannot select the MeldaVo Server here. Select the actual driver that you want the MeldaVo Server to use.", "Unacceptable Choice");
                 this.Enabled = true;
@@ -1113,7 +1113,7 @@ namespace DriverPicker
                 return;
             }
 
-            if (cameraID.Contains("Jalrobex ASCOM"))
+            if (cameraID.Contains("ASCOM.MeldaVo"))
             {
                 MessageBox.Show("You cannot select the Jalrobex ASCOM Server here. Select the actual driver that you want the Jalrobex ASCOM Server to use.", "Unacceptable Choice");
                 this.Enabled = true;
@@ -1160,7 +1160,7 @@ namespace DriverPicker
                 return;
             }
 
-            if (cameraID.Contains("Jalrobex ASCOM"))
+            if (cameraID.Contains("ASCOM.MeldaVo"))
             {
                 MessageBox.Show("You cannot select the Jalrobex ASCOM Server here. Select the actual driver that you want the Jalrobex ASCOM Server to use.", "Unacceptable Choice");
                 this.Enabled = true;

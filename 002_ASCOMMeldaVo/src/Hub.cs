@@ -129,11 +129,12 @@ namespace ASCOM.MeldaVo
         }
 
         /// <summary>
-        /// Removing a missing ID does nothing, because Dictionary.Remove then returns false.
+        /// Removing a missing or null ID (a client that never connected) does nothing.
         /// </summary>
         public void RemoveClient(string uniqueID)
         {
-            clientConnections.Remove(uniqueID);
+            if (uniqueID != null)
+                clientConnections.Remove(uniqueID);
         }
 
         public void DisconnectClient(string uniqueID)

@@ -8,7 +8,6 @@ using ASCOM.Utilities;
 using ASCOM.DriverAccess;
 using ASCOM.DeviceInterface;
 using Jalrobex;
-using JalrobexDriverTools;
 
 namespace ASCOM.MeldaVo
 {

@@ -186,8 +186,7 @@ namespace ASCOM.MeldaVo
 
         public string DriverVersion
         {
-            // Returns DriverInfo from the underlying driver, not DriverVersion.
-            get { CheckRealDriverExists(); return SharedResources.RealRotator2.DriverInfo; }
+            get { CheckRealDriverExists(); return SharedResources.RealRotator2.DriverVersion; }
         }
 
         public short InterfaceVersion

@@ -49,9 +49,8 @@ namespace ASCOM.MeldaVo.Switch1
 
         public Switch()
         {
-            // The client ID here comes from myFocuserHub, while Connected, Dispose and
-            // RemoveClient use mySwitchHub; both members must stay in step if either is changed.
-            myHub = SharedResources.myFocuserHub;
+            // The client ID comes from mySwitchHub, as Connected, Dispose and RemoveClient use it.
+            myHub = SharedResources.mySwitchHub;
             uniqueDriverID = myHub.GetUniqueDriverId(Marshal.GenerateProgIdForType(GetType()));
             Jalrobex.EventLogger.LogInfo("Creating switch object");
             Profile p = new Profile();
