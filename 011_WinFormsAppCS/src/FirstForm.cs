@@ -57,7 +57,7 @@ namespace WinFormsAppCS
                     try
                     {
                         Process.Start(startInfo);
-                        System.Windows.Application.Current.Shutdown();
+                        Application.Exit();
                     }
                     catch
                     {
@@ -86,7 +86,7 @@ namespace WinFormsAppCS
             {
                 try
                 {
-                    System.Windows.Application.Current.Shutdown();
+                    Application.Exit();
                 }
                 catch
                 {
