@@ -9,7 +9,10 @@ namespace WinFormsAppCS
         static void Main()
         {
             Application.EnableVisualStyles();
-            Application.Run(new FirstForm());
+            // Declining the administrator restart closes the form while it is constructed.
+            FirstForm form = new FirstForm();
+            if (!form.IsDisposed)
+                Application.Run(form);
         }
     }
 }
