@@ -64,7 +64,7 @@ namespace ASCOM.MeldaVo
             }
         }
 
-        static int pos = -1;
+        int pos = -1;
 
         public object Current
         {

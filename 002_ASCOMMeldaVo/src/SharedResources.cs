@@ -301,9 +301,8 @@ namespace ASCOM.MeldaVo
         /// </summary>
         public static bool GetConnected(Hub hub, string UniqueId)
         {
-            // True only when this hub lists the client as connected and the focuser driver reports
-            // itself connected; both parts must hold.
-            return hub.IsClientConnected(UniqueId) && RealFocuser.Connected;
+            // True when this hub lists the client as connected, whatever the device of the hub.
+            return hub.IsClientConnected(UniqueId);
         }
 
         public static bool isAClientConnected(Hub hub)

@@ -54,7 +54,7 @@ namespace ASCOM.MeldaVo
         /// </summary>
         private void CheckRealDriverExists()
         {
-            if (!realDriverExists)
+            if (!realDriverExists || SharedResources.RealTelescope == null)
             {
                 EventLogger.LogInfo("Server telescope driver doesn't exist. Creating it now...");
 
@@ -103,6 +103,7 @@ namespace ASCOM.MeldaVo
             {
                 SetupDialog.ShowDialog();
             }
+            SetupDialog.Dispose();
         }
 
         /// <summary>
@@ -140,6 +141,9 @@ namespace ASCOM.MeldaVo
         /// </summary>
         public void Dispose()
         {
+            // A client left connected is disconnected first, so the check below sees only the others.
+            if (SharedResources.myTelescopeHub.IsClientConnected(uniqueDriverID))
+                Connected = false;
             // The driver is released only when the hub reports no connected client. Nulling
             // RealTelescope lets a later CheckRealDriverExists create a new driver. Failures while
             // disposing are swallowed, including the NullReferenceException when RealTelescope is
@@ -150,9 +154,9 @@ namespace ASCOM.MeldaVo
                     EventLogger.LogInfo("Disposing of" + uniqueDriverID + " driver. Setting realDriverExists to false");
                     realDriverExists = false;
                     SharedResources.RealTelescope.Dispose();
-                    SharedResources.RealTelescope = null;
                 }
                 catch { }
+                SharedResources.RealTelescope = null;
             }
 
             // The ID is null when Connected was never used, and then this client has no hub entry

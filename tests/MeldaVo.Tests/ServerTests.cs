@@ -6,6 +6,7 @@ using ASCOM.MeldaVo;
 using ASCOM.Utilities;
 using DriverPicker;
 using Xunit;
+using AscomDriver = ASCOM.DriverAccess.AscomDriver;
 using Focuser = ASCOM.DriverAccess.Focuser;
 
 namespace MeldaVo.Tests
@@ -73,6 +74,51 @@ namespace MeldaVo.Tests
             Focuser focuser = new Focuser("ASCOM.MeldaVo.Focuser");
             Assert.False(string.IsNullOrEmpty(focuser.Description));
             focuser.Dispose();
+        }
+
+        [Theory]
+        [InlineData("ASCOM.MeldaVo.Camera")]
+        [InlineData("ASCOM.MeldaVo 2.Camera")]
+        [InlineData("ASCOM.MeldaVo.Dome")]
+        [InlineData("ASCOM.MeldaVo.FilterWheel")]
+        [InlineData("ASCOM.MeldaVo 2.FilterWheel")]
+        [InlineData("ASCOM.MeldaVo.Focuser")]
+        [InlineData("ASCOM.MeldaVo 2.Focuser")]
+        [InlineData("ASCOM.MeldaVo.ObservingConditions")]
+        [InlineData("ASCOM.MeldaVo.Rotator")]
+        [InlineData("ASCOM.MeldaVo 2.Rotator")]
+        [InlineData("ASCOM.MeldaVo.SafetyMonitor")]
+        [InlineData("ASCOM.MeldaVo 2.SafetyMonitor")]
+        [InlineData("ASCOM.MeldaVo.Switch")]
+        [InlineData("ASCOM.MeldaVo 2.Switch")]
+        [InlineData("ASCOM.MeldaVo.Telescope")]
+        [InlineData("ASCOM.MeldaVo.Video")]
+        [InlineData("ASCOM.MeldaVo 2.Video")]
+        public void A_client_keeps_working_after_another_client_is_disposed(string progId)
+        {
+            Choices.ChooseStandInDevices();
+            AscomDriver first = new AscomDriver(progId);
+            AscomDriver second = new AscomDriver(progId);
+            string description = second.Description;
+
+            first.Dispose();
+            Assert.Equal(description, second.Description);
+            second.Dispose();
+        }
+
+        [Fact]
+        public void A_client_counts_as_connected_by_its_own_hub_alone()
+        {
+            SharedResources.myCameraHub.ConnectClient("test client");
+            try
+            {
+                Assert.True(SharedResources.GetConnected(SharedResources.myCameraHub, "test client"));
+            }
+            finally
+            {
+                SharedResources.myCameraHub.DisconnectClient("test client");
+            }
+            Assert.False(SharedResources.GetConnected(SharedResources.myCameraHub, "test client"));
         }
 
         [Fact]

@@ -29,7 +29,7 @@ namespace ASCOM.MeldaVo.Camera1
         /// <summary>
         /// Per-instance flag meaning CheckRealDriverExists has already run for this object. It is
         /// reset only in Dispose, so a second object may still see true after the shared driver has
-        /// been set to null by another instance.
+        /// been set to null by another instance; CheckRealDriverExists then creates it again.
         /// </summary>
         private bool realDriverExists = false;
         /// <summary>
@@ -48,6 +48,7 @@ namespace ASCOM.MeldaVo.Camera1
             Jalrobex.EventLogger.LogInfo("Creating Camera object");
             ASCOM.Utilities.Profile profile = new ASCOM.Utilities.Profile();
             profile.DeviceType = "Camera";
+            profile.Dispose();
         }
 
         //
@@ -75,12 +76,14 @@ namespace ASCOM.MeldaVo.Camera1
             else
                 // No other Form is open, so show the dialog directly
                 DialogReault = (DialogResult)DriverPickerForm1.ShowDialog();
+            DriverPickerForm1.Dispose();
             // Only an OK result goes on to the profile step; Cancel or closing the window leaves
             // the profile untouched.
             if (DialogReault == DialogResult.OK)
             {
                 ASCOM.Utilities.Profile profile = new ASCOM.Utilities.Profile();
                 profile.DeviceType = "Focuser";
+                profile.Dispose();
             }
         }
 
@@ -131,8 +134,9 @@ namespace ASCOM.MeldaVo.Camera1
         /// </summary>
         public void Dispose()
         {
-            // The check runs before this instance is removed from the hub, so the count it sees
-            // can still include this instance itself if it was left connected.
+            // A client left connected is disconnected first, so the check below sees only the others.
+            if (SharedResources.myCameraHub.IsClientConnected(uniqueDriverID))
+                Connected = false;
             if (!SharedResources.isAClientConnected(SharedResources.myCameraHub)) // Only dispose of the driver if all other driver in the Server are disconnected
             {
                 // Any failure while disposing the real driver, including a null RealCamera, is
@@ -145,11 +149,11 @@ namespace ASCOM.MeldaVo.Camera1
                     // goes back through CheckRealDriverExists and builds a new driver.
                     realDriverExists = false;
                     ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealCamera).Dispose();
-                    // Nulling the shared field lets the next CheckRealDriverExists from any
-                    // instance create a fresh driver.
-                    SharedResources.RealCamera = null;
                 }
                 catch { }
+                // Nulling the shared field lets the next CheckRealDriverExists from any
+                // instance create a fresh driver.
+                SharedResources.RealCamera = null;
             }
             // Runs on every path so a disposed instance never stays listed as connected, which
             // would otherwise keep later Dispose calls from releasing the driver.
@@ -264,7 +268,7 @@ namespace ASCOM.MeldaVo.Camera1
         /// </summary>
         private void CheckRealDriverExists()
         {
-            if (realDriverExists == false)
+            if (realDriverExists == false || SharedResources.RealCamera == null)
             {
                 string driver = SharedResources.ProgIdCamera;
                 // An empty ProgID means nothing has been picked yet. The flag stays false, so
@@ -893,6 +897,7 @@ namespace ASCOM.MeldaVo.Camera2
             Jalrobex.EventLogger.LogInfo("Creating Camera object");
             ASCOM.Utilities.Profile profile = new ASCOM.Utilities.Profile();
             profile.DeviceType = "Camera";
+            profile.Dispose();
         }
 
         //
@@ -915,10 +920,12 @@ namespace ASCOM.MeldaVo.Camera2
             else
                 // No other Form is open, so show the dialog directly
                 DialogReault = (DialogResult)DriverPickerForm1.ShowDialog();
+            DriverPickerForm1.Dispose();
             if (DialogReault == DialogResult.OK)
             {
                 ASCOM.Utilities.Profile profile = new ASCOM.Utilities.Profile();
                 profile.DeviceType = "Camera";
+                profile.Dispose();
             }
         }
 
@@ -961,6 +968,9 @@ namespace ASCOM.MeldaVo.Camera2
         /// </summary>
         public void Dispose()
         {
+            // A client left connected is disconnected first, so the check below sees only the others.
+            if (SharedResources.myCamera2Hub.IsClientConnected(uniqueDriverID))
+                Connected = false;
             if (!SharedResources.isAClientConnected(SharedResources.myCamera2Hub)) // Only dispose of the driver if all other driver in the Server are disconnected
             {
                 try
@@ -969,9 +979,9 @@ namespace ASCOM.MeldaVo.Camera2
                     Jalrobex.EventLogger.LogInfo("Disposing of" + uniqueDriverID + " driver. Setting realDriverExists to false");
                     realDriverExists = false;
                     ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealCamera2).Dispose();
-                    SharedResources.RealCamera2 = null;
                 }
                 catch { }
+                SharedResources.RealCamera2 = null;
             }
             SharedResources.myCamera2Hub.RemoveClient(uniqueDriverID);  // Ensure the driver is not still listed as a connected client 
         }
@@ -1074,7 +1084,7 @@ namespace ASCOM.MeldaVo.Camera2
         /// </summary>
         private void CheckRealDriverExists()
         {
-            if (realDriverExists == false)
+            if (realDriverExists == false || SharedResources.RealCamera2 == null)
             {
                 string driver = SharedResources.ProgIdCamera2;
                 if (driver == "")

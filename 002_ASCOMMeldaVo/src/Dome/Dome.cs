@@ -39,7 +39,7 @@ namespace ASCOM.MeldaVo.Dome
         /// </summary>
         private void CheckRealDriverExists()
         {
-            if (!realDriverExists)
+            if (!realDriverExists || SharedResources.RealDome == null)
             {
                 string driverProgID = SharedResources.ProgIdDome;
                 // An empty ProgID means no dome was chosen in the setup dialog, so every
@@ -62,6 +62,7 @@ namespace ASCOM.MeldaVo.Dome
             Jalrobex.EventLogger.LogInfo("Creating dome object");
             Profile driverProfile = new Profile();
             driverProfile.DeviceType = "Dome";
+            driverProfile.Dispose();
         }
         public void SetupDialog()
         {
@@ -78,6 +79,7 @@ namespace ASCOM.MeldaVo.Dome
                 showResult = (DialogResult)formCol[0].Invoke(new SetupDialogShower(drivers.ShowDialog));
             else
                 showResult = drivers.ShowDialog();
+            drivers.Dispose();
 
             // Accepting the dialog only builds a Profile here; the chosen ProgID is read from
             // SharedResources the next time CheckRealDriverExists runs.
@@ -85,6 +87,7 @@ namespace ASCOM.MeldaVo.Dome
             {
                 Profile driverProfile = new Profile();
                 driverProfile.DeviceType = "Dome";
+                driverProfile.Dispose();
             }
         }
 
@@ -128,6 +131,9 @@ namespace ASCOM.MeldaVo.Dome
         /// </summary>
         public void Dispose()
         {
+            // A client left connected is disconnected first, so the check below sees only the others.
+            if (SharedResources.myDomeHub.IsClientConnected(uniqueDriverID))
+                Connected = false;
             if (!SharedResources.isAClientConnected(SharedResources.myDomeHub)) // No clients connected so close down real hardware
             {
                 try
@@ -137,9 +143,9 @@ namespace ASCOM.MeldaVo.Dome
                     // object still recreates the driver on its next call.
                     realDriverExists = false; // Ensure that the disconnect method knows that the hardware driver no longer exists and so doesn't attempte to close it down again
                     SharedResources.RealDome.Dispose();
-                    SharedResources.RealDome = null;
                 }
                 catch { } // This ensures that an error during disconnect doesn't prevent the handset from appearing to close
+                SharedResources.RealDome = null;
             }
             SharedResources.myDomeHub.RemoveClient(uniqueDriverID);
         }

@@ -40,7 +40,7 @@ namespace ASCOM.MeldaVo.FilterWheel2
         /// </summary>
         private void CheckRealDriverExists()
         {
-            if (!realDriverExists)
+            if (!realDriverExists || SharedResources.RealFilterWheel2 == null)
             {
                 string driverProgID = SharedResources.ProgIdFilterWheel2;
                 // An empty ProgID means nothing was chosen in the setup dialog, so every
@@ -63,6 +63,7 @@ namespace ASCOM.MeldaVo.FilterWheel2
             Jalrobex.EventLogger.LogInfo("Creating FilterWheel object");
             Profile driverProfile = new Profile();
             driverProfile.DeviceType = "FilterWheel";
+            driverProfile.Dispose();
         }
 
         public void SetupDialog()
@@ -79,6 +80,7 @@ namespace ASCOM.MeldaVo.FilterWheel2
                 showResult = (DialogResult)formCol[0].Invoke(new SetupDialogShower(drivers.ShowDialog));
             else
                 showResult = drivers.ShowDialog();
+            drivers.Dispose();
 
             // Accepting the dialog only builds a Profile here; the chosen ProgID is read from
             // SharedResources the next time CheckRealDriverExists runs.
@@ -86,6 +88,7 @@ namespace ASCOM.MeldaVo.FilterWheel2
             {
                 Profile driverProfile = new Profile();
                 driverProfile.DeviceType = "FilterWheel";
+                driverProfile.Dispose();
             }
         }
 
@@ -131,6 +134,9 @@ namespace ASCOM.MeldaVo.FilterWheel2
         /// </summary>
         public void Dispose()
         {
+            // A client left connected is disconnected first, so the check below sees only the others.
+            if (SharedResources.myFilterWheel2Hub.IsClientConnected(uniqueDriverID))
+                Connected = false;
             if (!SharedResources.isAClientConnected(SharedResources.myFilterWheel2Hub)) // No clients connected so close down real hardware
             {
                 try
@@ -140,9 +146,9 @@ namespace ASCOM.MeldaVo.FilterWheel2
                     // object still recreates the driver on its next call.
                     realDriverExists = false; // Ensure that the disconnect method knows that the hardware driver no longer exists and so doesn't attempte to close it down again
                     SharedResources.RealFilterWheel2.Dispose();
-                    SharedResources.RealFilterWheel2 = null;
                 }
                 catch { } // This ensures that an error during disconnect doesn't prevent the handset from appearing to close
+                SharedResources.RealFilterWheel2 = null;
             }
             SharedResources.myFilterWheel2Hub.RemoveClient(uniqueDriverID);
         }

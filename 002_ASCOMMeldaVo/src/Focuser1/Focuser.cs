@@ -39,7 +39,7 @@ namespace ASCOM.MeldaVo.Focuser1
         {
             // The flag is per COM object, while RealFocuser is shared by all clients of this
             // focuser.
-            if (!realDriverExists)
+            if (!realDriverExists || SharedResources.RealFocuser == null)
             {
                 // This reads ProgIdFocuser; the second focuser uses its own ProgId and driver.
                 string driverProgId = SharedResources.ProgIdFocuser;
@@ -94,12 +94,14 @@ namespace ASCOM.MeldaVo.Focuser1
                 result = driverDialog.ShowDialog()
                     ;
             }
+            driverDialog.Dispose();
             // On OK only a local Profile is created. ProgIdFocuser is read when the driver is next
             // created.
             if (result == DialogResult.OK)
             {
                 Profile driverProfile = new Profile();
                 driverProfile.DeviceType = "Focuser";
+                driverProfile.Dispose();
             }
         }
         /// <summary>
@@ -156,6 +158,9 @@ namespace ASCOM.MeldaVo.Focuser1
         /// </summary>
         public void Dispose()
         {
+            // A client left connected is disconnected first, so the check below sees only the others.
+            if (SharedResources.myFocuserHub.IsClientConnected(uniqueDriverID))
+                Connected = false;
             // The driver is released only when the focuser hub has no connected client. The hub
             // entry is always removed below.
             if (!SharedResources.isAClientConnected(SharedResources.myFocuserHub))
@@ -169,11 +174,11 @@ namespace ASCOM.MeldaVo.Focuser1
                     // the next call.
                     this.realDriverExists = false;
                     (SharedResources.RealFocuser as DriverAccess.Focuser).Dispose();
-                    // Setting this to null lets the next caller create a fresh driver.
-                    SharedResources.RealFocuser = null;
 
                 }
                 catch { }
+                // Setting this to null lets the next caller create a fresh driver.
+                SharedResources.RealFocuser = null;
             }
             // This runs in every case, so the hub stops tracking this client.
             SharedResources.myFocuserHub.RemoveClient(uniqueDriverID);

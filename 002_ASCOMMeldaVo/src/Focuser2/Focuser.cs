@@ -39,7 +39,7 @@ namespace ASCOM.MeldaVo.Focuser2
         {
             // The flag is per COM object, while RealFocuser2 is shared by all clients of this
             // second focuser.
-            if (!realDriverExists)
+            if (!realDriverExists || SharedResources.RealFocuser2 == null)
             {
                 // This reads ProgIdFocuser2, which keeps this focuser separate from the first one
                 // even though the class names match.
@@ -69,6 +69,7 @@ namespace ASCOM.MeldaVo.Focuser2
             Jalrobex.EventLogger.LogInfo("Creating Focuser object");
             Profile driverProfile = new Profile();
             driverProfile.DeviceType = "Focuser";
+            driverProfile.Dispose();
         }
 
         
@@ -98,12 +99,14 @@ namespace ASCOM.MeldaVo.Focuser2
                 result = driverDialog.ShowDialog()
                     ;
             }
+            driverDialog.Dispose();
             // On OK only a local Profile is created. ProgIdFocuser2 is read when the driver is
             // next created.
             if (result == DialogResult.OK)
             {
                 Profile driverProfile = new Profile();
                 driverProfile.DeviceType = "Focuser";
+                driverProfile.Dispose();
             }
         }
         /// <summary>
@@ -160,6 +163,9 @@ namespace ASCOM.MeldaVo.Focuser2
         /// </summary>
         public void Dispose()
         {
+            // A client left connected is disconnected first, so the check below sees only the others.
+            if (SharedResources.myFocuser2Hub.IsClientConnected(uniqueDriverID))
+                Connected = false;
             // The driver is released only when the Focuser2 hub has no connected client. The hub
             // entry is always removed below.
             if (!SharedResources.isAClientConnected(SharedResources.myFocuser2Hub))
@@ -172,11 +178,11 @@ namespace ASCOM.MeldaVo.Focuser2
                     // the next call.
                     this.realDriverExists = false;
                     (SharedResources.RealFocuser2 as DriverAccess.Focuser).Dispose();
-                    // Setting this to null lets the next caller create a fresh driver.
-                    SharedResources.RealFocuser2 = null;
 
                 }
                 catch { }
+                // Setting this to null lets the next caller create a fresh driver.
+                SharedResources.RealFocuser2 = null;
             }
             // This runs in every case, so the hub stops tracking this client.
             SharedResources.myFocuser2Hub.RemoveClient(uniqueDriverID);

@@ -37,7 +37,7 @@ namespace ASCOM.MeldaVo.ObservingConditions
         {
             // The flag is per COM object, while the driver in SharedResources is shared by all
             // clients of this device.
-            if (!realDriverExists)
+            if (!realDriverExists || SharedResources.RealObservingConditions == null)
             {
                 // The ProgId is read on each attempt until creation succeeds, so a selection made
                 // later in the dialog is used.
@@ -67,6 +67,7 @@ namespace ASCOM.MeldaVo.ObservingConditions
             Jalrobex.EventLogger.LogInfo("Creating ObservingConditions object");
             Profile driverProfile = new Profile();
             driverProfile.DeviceType = "ObservingConditions";
+            driverProfile.Dispose();
         }
 
         
@@ -97,12 +98,14 @@ namespace ASCOM.MeldaVo.ObservingConditions
                 result = driverDialog.ShowDialog()
                 ;
             }
+            driverDialog.Dispose();
             // On OK only a local Profile is created. The choice is read from
             // SharedResources.ProgIdObservingConditions when the driver is next created.
             if (result == DialogResult.OK)
             {
                 Profile driverProfile = new Profile();
                 driverProfile.DeviceType = "ObservingConditions";
+                driverProfile.Dispose();
             }
         }
         #region -- delegates --
@@ -174,6 +177,9 @@ namespace ASCOM.MeldaVo.ObservingConditions
         /// </summary>
         public void Dispose()
         {
+            // A client left connected is disconnected first, so the check below sees only the others.
+            if (SharedResources.myObservingConditionsHub.IsClientConnected(uniqueDriverID))
+                Connected = false;
             // The shared driver is released only when the hub reports no connected client. This
             // object's own hub entry is always removed below.
             if (!SharedResources.isAClientConnected(SharedResources.myObservingConditionsHub))
@@ -187,11 +193,11 @@ namespace ASCOM.MeldaVo.ObservingConditions
                     // here recheck the shared driver.
                     this.realDriverExists = false;
                     (SharedResources.RealObservingConditions as DriverAccess.ObservingConditions).Dispose();
-                    // Setting this to null lets any object create a fresh driver on its next call.
-                    SharedResources.RealObservingConditions = null;
 
                 }
                 catch { }
+                // Setting this to null lets any object create a fresh driver on its next call.
+                SharedResources.RealObservingConditions = null;
             }
             // This runs in every case, so the hub no longer tracks this client.
             SharedResources.myObservingConditionsHub.RemoveClient(uniqueDriverID);
@@ -323,14 +329,13 @@ namespace ASCOM.MeldaVo.ObservingConditions
         /// <exception cref="ASCOM.DriverException">Must throw an exception if the call was not successful</exception>
         public double AveragePeriod
         {
- 	        // Unlike the members above, this and the sensor members below skip
- 	        // CheckRealDriverExists. If no other call has created RealObservingConditions, they
- 	        // dereference null and throw NullReferenceException instead of the selection message.
  	        get {
+                CheckRealDriverExists();
                 return SharedResources.RealObservingConditions.AveragePeriod;
             }
             set {
                 // The averaging period is set on the shared driver, so it applies to every client.
+                CheckRealDriverExists();
                 SharedResources.RealObservingConditions.AveragePeriod = value;
             }
         }
@@ -341,6 +346,7 @@ namespace ASCOM.MeldaVo.ObservingConditions
         public double CloudCover
         {
             get {
+                CheckRealDriverExists();
                 return SharedResources.RealObservingConditions.CloudCover;
             }
         }
@@ -351,6 +357,7 @@ namespace ASCOM.MeldaVo.ObservingConditions
         public double DewPoint
         {
             get {
+                CheckRealDriverExists();
                 return SharedResources.RealObservingConditions.DewPoint;
             }
         }
@@ -362,6 +369,7 @@ namespace ASCOM.MeldaVo.ObservingConditions
         {
             get
             {
+                CheckRealDriverExists();
                 return SharedResources.RealObservingConditions.Humidity;
             }
         }
@@ -373,6 +381,7 @@ namespace ASCOM.MeldaVo.ObservingConditions
         {
             get
             {
+                CheckRealDriverExists();
                 return SharedResources.RealObservingConditions.Pressure;
             }
         }
@@ -384,6 +393,7 @@ namespace ASCOM.MeldaVo.ObservingConditions
         {
             get
             {
+                CheckRealDriverExists();
                 return SharedResources.RealObservingConditions.RainRate;
             }
         }
@@ -393,8 +403,7 @@ namespace ASCOM.MeldaVo.ObservingConditions
         /// <exception cref="ASCOM.DriverException">Must throw an exception if the call was not successful</exception>
         public void Refresh()
         {
-            // Refresh goes straight to the shared driver; it too needs the driver to have been
-            // created by an earlier call.
+            CheckRealDriverExists();
             SharedResources.RealObservingConditions.Refresh();
         }
         /// <summary>
@@ -405,6 +414,7 @@ namespace ASCOM.MeldaVo.ObservingConditions
         {
             // The property name is passed through unchanged. Checking it is left to the wrapped
             // driver.
+            CheckRealDriverExists();
             return SharedResources.RealObservingConditions.SensorDescription(PropertyName);
 
         }
@@ -416,6 +426,7 @@ namespace ASCOM.MeldaVo.ObservingConditions
         {
             get
             {
+                CheckRealDriverExists();
                 return SharedResources.RealObservingConditions.SkyBrightness;
             }
         }
@@ -427,6 +438,7 @@ namespace ASCOM.MeldaVo.ObservingConditions
         {
             get
             {
+                CheckRealDriverExists();
                 return SharedResources.RealObservingConditions.SkyQuality;
             }
         }
@@ -438,6 +450,7 @@ namespace ASCOM.MeldaVo.ObservingConditions
         {
             get
             {
+                CheckRealDriverExists();
                 return SharedResources.RealObservingConditions.StarFWHM;
             }
         }
@@ -449,6 +462,7 @@ namespace ASCOM.MeldaVo.ObservingConditions
         {
             get
             {
+                CheckRealDriverExists();
                 return SharedResources.RealObservingConditions.SkyTemperature;
             }
         }
@@ -460,6 +474,7 @@ namespace ASCOM.MeldaVo.ObservingConditions
         {
             get
             {
+                CheckRealDriverExists();
                 return SharedResources.RealObservingConditions.Temperature;
             }
         }
@@ -471,6 +486,7 @@ namespace ASCOM.MeldaVo.ObservingConditions
         public double TimeSinceLastUpdate(string PropertyName)
         {
             // The property name is passed through unchanged, as in SensorDescription.
+            CheckRealDriverExists();
             return SharedResources.RealObservingConditions.TimeSinceLastUpdate(PropertyName);
         }
 
@@ -482,6 +498,7 @@ namespace ASCOM.MeldaVo.ObservingConditions
         {
             get
             {
+                CheckRealDriverExists();
                 return SharedResources.RealObservingConditions.WindDirection;
             }
         }
@@ -493,6 +510,7 @@ namespace ASCOM.MeldaVo.ObservingConditions
         {
             get
             {
+                CheckRealDriverExists();
                 return SharedResources.RealObservingConditions.WindGust;
             }
         }
@@ -503,6 +521,7 @@ namespace ASCOM.MeldaVo.ObservingConditions
         public double WindSpeed
         {
             get {
+                CheckRealDriverExists();
                 return SharedResources.RealObservingConditions.WindSpeed;
             }
         }

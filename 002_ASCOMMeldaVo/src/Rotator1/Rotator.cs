@@ -40,7 +40,7 @@ namespace ASCOM.MeldaVo.Rotator1
             // The flag is per COM object, but the hardware driver is shared through
             // SharedResources. So a second client object reuses the existing RealRotator instead
             // of creating another one.
-            if (!realDriverExists)
+            if (!realDriverExists || SharedResources.RealRotator == null)
             {
                 // The ProgId is read on every check until creation succeeds, so a driver picked
                 // later in the setup dialog takes effect for objects that had not yet reached the
@@ -73,6 +73,7 @@ namespace ASCOM.MeldaVo.Rotator1
             Jalrobex.EventLogger.LogInfo("Creating rotator object");
             Profile driverProfile = new Profile();
             driverProfile.DeviceType = "Rotator";
+            driverProfile.Dispose();
         }
 
         
@@ -105,12 +106,14 @@ namespace ASCOM.MeldaVo.Rotator1
                 // This blocks the COM call until the user closes the dialog.
                 result = driverDialog.ShowDialog();
             }
+            driverDialog.Dispose();
             // On OK only a local Profile is created and given a device type. The selection itself
             // is read from SharedResources.ProgIdRotator the next time the driver is created.
             if (result == DialogResult.OK)
             {
                 Profile driverProfile = new Profile();
                 driverProfile.DeviceType = "Rotator";                
+                driverProfile.Dispose();
             }
         }
         /// <summary>
@@ -169,6 +172,9 @@ namespace ASCOM.MeldaVo.Rotator1
         /// </summary>
         public void Dispose()
         {
+            // A client left connected is disconnected first, so the check below sees only the others.
+            if (SharedResources.myRotatorHub.IsClientConnected(uniqueDriverID))
+                Connected = false;
             // The shared driver is released only when no client of the rotator hub is connected.
             // Otherwise this object just drops its own entry from the hub.
             if (!SharedResources.isAClientConnected(SharedResources.myRotatorHub)) {
@@ -180,11 +186,11 @@ namespace ASCOM.MeldaVo.Rotator1
                     // object will check for and rebuild the driver on its next call.
                     this.realDriverExists = false;
                     (SharedResources.RealRotator as DriverAccess.Rotator).Dispose();
-                    // Setting this to null lets the next CheckRealDriverExists from any object
-                    // create a new driver.
-                    SharedResources.RealRotator = null;
                 
                 } catch { }
+                // Setting this to null lets the next CheckRealDriverExists from any object
+                // create a new driver.
+                SharedResources.RealRotator = null;
             }
             // This runs whether or not the driver was released, so the hub always forgets this
             // client.

@@ -30,7 +30,7 @@ namespace ASCOM.MeldaVo.Rotator2
         /// </summary>
         private void CheckRealDriverExists()
         {
-            if (!realDriverExists)
+            if (!realDriverExists || SharedResources.RealRotator2 is null)
             {
                 string driverProgID = SharedResources.ProgIdRotator2;
                 if (driverProgID == "") { throw new ApplicationException("No rotator driver has been selected yet."); }
@@ -46,6 +46,7 @@ namespace ASCOM.MeldaVo.Rotator2
             Jalrobex.EventLogger.LogInfo("Creating rotator object");
             Profile p = new Profile();
             p.DeviceType = "Rotator";
+            p.Dispose();
         }
         private delegate DialogResult SetupDialogShower();
         public void SetupDialog()
@@ -63,11 +64,13 @@ namespace ASCOM.MeldaVo.Rotator2
             {
                 res = f.ShowDialog();
             }
+            f.Dispose();
 
             if (res == DialogResult.OK)
             {
                 Profile p = new Profile();
                 p.DeviceType = "Rotator";
+                p.Dispose();
             }
         }
         public string Action(string actionName, string actionParameters)
@@ -100,6 +103,9 @@ namespace ASCOM.MeldaVo.Rotator2
         /// </summary>
         public void Dispose()
         {
+            // A client left connected is disconnected first, so the check below sees only the others.
+            if (SharedResources.myRotator2Hub.IsClientConnected(uniqueDriverID))
+                Connected = false;
             if (!SharedResources.isAClientConnected(SharedResources.myRotator2Hub))
             {
                 try
@@ -107,9 +113,9 @@ namespace ASCOM.MeldaVo.Rotator2
                     Jalrobex.EventLogger.LogInfo("Disposing of" + uniqueDriverID + " driver. Setting realDriverExists to false");
                     realDriverExists = false;
                     SharedResources.RealRotator2.Dispose();
-                    SharedResources.RealRotator2 = null;
                 }
                 catch { }
+                SharedResources.RealRotator2 = null;
             }
             SharedResources.myRotator2Hub.RemoveClient(uniqueDriverID);
         }

@@ -31,7 +31,7 @@ namespace ASCOM.MeldaVo.SafetyMonitor
         /// </summary>
         private void CheckRealDriverExists()
         {
-            if (!realDriverExists)
+            if (!realDriverExists || SharedResources.RealSafetyMonitor2 is null)
             {
                 string driverProgID = SharedResources.ProgIdSafetyMonitor2;
                 if (driverProgID == "") { throw new ApplicationException("No Safety Monitor driver has been selected yet."); }
@@ -46,6 +46,7 @@ namespace ASCOM.MeldaVo.SafetyMonitor
             Jalrobex.EventLogger.LogInfo("Creating Safety Monitor object");
             Profile p = new Profile();
             p.DeviceType = "SafetyMonitor";          
+            p.Dispose();
         }
         private delegate DialogResult SetupDialogShower();
         public void SetupDialog()
@@ -63,11 +64,13 @@ namespace ASCOM.MeldaVo.SafetyMonitor
             {
                 res = f.ShowDialog();
             }
+            f.Dispose();
 
             if (res == DialogResult.OK)
             {
                 Profile p = new Profile();
                 p.DeviceType = "SafetyMonitor";
+                p.Dispose();
             }
         }
 
@@ -110,6 +113,9 @@ namespace ASCOM.MeldaVo.SafetyMonitor
         /// </summary>
         public void Dispose()
         {
+            // A client left connected is disconnected first, so the check below sees only the others.
+            if (SharedResources.mySafetyMonitor2Hub.IsClientConnected(uniqueDriverID))
+                Connected = false;
             if (!SharedResources.isAClientConnected(SharedResources.mySafetyMonitor2Hub))
             {
                 try
@@ -117,9 +123,9 @@ namespace ASCOM.MeldaVo.SafetyMonitor
                     Jalrobex.EventLogger.LogInfo("Disposing of" + uniqueDriverID + " driver. Setting realDriverExists to false");
                     realDriverExists = false;
                     SharedResources.RealSafetyMonitor2.Dispose();
-                    SharedResources.RealSafetyMonitor2 = null;
                 }
                 catch { }
+                SharedResources.RealSafetyMonitor2 = null;
             }
             SharedResources.mySafetyMonitor2Hub.RemoveClient(uniqueDriverID);
         }

@@ -31,7 +31,7 @@ namespace ASCOM.MeldaVo.SafetyMonitor1
         /// </summary>
         private void CheckRealDriverExists()
         {
-            if (!realDriverExists)
+            if (!realDriverExists || SharedResources.RealSafetyMonitor is null)
             {
                 string driverProgID = SharedResources.ProgIdSafetyMonitor;
                 if (driverProgID == "") { throw new ApplicationException("No Safety Monitor driver has been selected yet."); }
@@ -46,6 +46,7 @@ namespace ASCOM.MeldaVo.SafetyMonitor1
             Jalrobex.EventLogger.LogInfo("Creating Safety Monitor object");
             Profile p = new Profile();
             p.DeviceType = "SafetyMonitor";          
+            p.Dispose();
         }
         private delegate DialogResult SetupDialogShower();
         public void SetupDialog()
@@ -63,11 +64,13 @@ namespace ASCOM.MeldaVo.SafetyMonitor1
             {
                 res = f.ShowDialog();
             }
+            f.Dispose();
 
             if (res == DialogResult.OK)
             {
                 Profile p = new Profile();
                 p.DeviceType = "SafetyMonitor";
+                p.Dispose();
             }
         }
 
@@ -110,6 +113,9 @@ namespace ASCOM.MeldaVo.SafetyMonitor1
         /// </summary>
         public void Dispose()
         {
+            // A client left connected is disconnected first, so the check below sees only the others.
+            if (SharedResources.mySafetyMonitorHub.IsClientConnected(uniqueDriverID))
+                Connected = false;
             if (!SharedResources.isAClientConnected(SharedResources.mySafetyMonitorHub))
             {
                 try
@@ -117,9 +123,9 @@ namespace ASCOM.MeldaVo.SafetyMonitor1
                     Jalrobex.EventLogger.LogInfo("Disposing of" + uniqueDriverID + " driver. Setting realDriverExists to false");
                     realDriverExists = false;
                     SharedResources.RealSafetyMonitor.Dispose();
-                    SharedResources.RealSafetyMonitor = null;
                 }
                 catch { }
+                SharedResources.RealSafetyMonitor = null;
             }
             SharedResources.mySafetyMonitorHub.RemoveClient(uniqueDriverID);
         }

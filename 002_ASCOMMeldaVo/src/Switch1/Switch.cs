@@ -33,7 +33,7 @@ namespace ASCOM.MeldaVo.Switch1
         /// </summary>
         private void CheckRealDriverExists()
         {
-            if (!realDriverExists)
+            if (!realDriverExists || SharedResources.RealSwitch is null)
             {
                 Jalrobex.EventLogger.LogInfo("Server switch driver doesn't exist. Creating it now...");
                 string driverProgID = SharedResources.ProgIdSwitch;
@@ -55,6 +55,7 @@ namespace ASCOM.MeldaVo.Switch1
             Jalrobex.EventLogger.LogInfo("Creating switch object");
             Profile p = new Profile();
             p.DeviceType = "Switch";
+            p.Dispose();
         }
 
         public void SetupDialog()
@@ -74,11 +75,13 @@ namespace ASCOM.MeldaVo.Switch1
             {
                 res = f.ShowDialog();
             }
+            f.Dispose();
 
             if (res == DialogResult.OK)
             {
                 Profile p = new Profile();
                 p.DeviceType = "Switch";
+                p.Dispose();
             }
 
         }
@@ -123,6 +126,9 @@ namespace ASCOM.MeldaVo.Switch1
         /// </summary>
         public void Dispose()
         {
+            // A client left connected is disconnected first, so the check below sees only the others.
+            if (SharedResources.mySwitchHub.IsClientConnected(uniqueDriverID))
+                Connected = false;
             if (!SharedResources.isAClientConnected(SharedResources.mySwitchHub))
             {
                 try
@@ -134,9 +140,9 @@ namespace ASCOM.MeldaVo.Switch1
                     // Clearing the shared reference after Dispose lets the next
                     // CheckRealDriverExists build a fresh driver.
                     SharedResources.RealSwitch.Dispose();
-                    SharedResources.RealSwitch = null;
                 }
                 catch { }                
+                SharedResources.RealSwitch = null;
             }
             SharedResources.mySwitchHub.RemoveClient(uniqueDriverID);
         }

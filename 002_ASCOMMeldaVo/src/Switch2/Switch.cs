@@ -33,7 +33,7 @@ namespace ASCOM.MeldaVo.Switch2
         /// </summary>
         private void CheckRealDriverExists()
         {
-            if (realDriverExists == false)
+            if (realDriverExists == false || SharedResources.RealSwitch2 == null)
             {
                 Jalrobex.EventLogger.LogInfo("Server switch driver doesn't exist. Creating it now...");
                 String driver = SharedResources.ProgIdSwitch2;
@@ -64,6 +64,7 @@ namespace ASCOM.MeldaVo.Switch2
             Jalrobex.EventLogger.LogInfo("Creating switch object");
             var f = new ASCOM.Utilities.Profile();
             f.DeviceType = "Switch";
+            f.Dispose();
         }
 
         /// <summary>
@@ -98,6 +99,7 @@ namespace ASCOM.MeldaVo.Switch2
             {
                 result = selector.ShowDialog();
             }
+            selector.Dispose();
 
             // The OK branch only builds a Switch profile object; the chosen driver is not stored
             // by this method.
@@ -105,6 +107,7 @@ namespace ASCOM.MeldaVo.Switch2
             {
                 var f = new ASCOM.Utilities.Profile();
                 f.DeviceType = "Switch";
+                f.Dispose();
             }
         }
 
@@ -151,6 +154,9 @@ namespace ASCOM.MeldaVo.Switch2
         /// </summary>
         public void Dispose()
         {
+            // A client left connected is disconnected first, so the check below sees only the others.
+            if (SharedResources.mySwitch2Hub.IsClientConnected(uniqueDriverID))
+                Connected = false;
             if (!SharedResources.isAClientConnected(SharedResources.mySwitch2Hub))
             {
                 try
@@ -160,9 +166,9 @@ namespace ASCOM.MeldaVo.Switch2
                     // instance ready to recreate the driver on next use.
                     realDriverExists = false; //This will force the DLL to check the profile store and recreate a new driver if necessary.
                     SharedResources.RealSwitch2.Dispose();
-                    SharedResources.RealSwitch2 = null;
                 }
                 catch { }
+                SharedResources.RealSwitch2 = null;
             }
             // uniqueDriverID is still null here if Connected was never used on this instance.
             SharedResources.mySwitch2Hub.RemoveClient(uniqueDriverID); // Stop tracking this instance

@@ -39,7 +39,7 @@ namespace ASCOM.MeldaVo.Video1
         /// </summary>
         private void CheckRealDriverExists()
         {
-            if (realDriverExists == false)
+            if (realDriverExists == false || SharedResources.RealVideo == null)
             {
                 String driver = SharedResources.ProgIdVideo;
                 // Only an empty ProgID is treated as "not chosen"; other values go straight to the
@@ -69,6 +69,7 @@ namespace ASCOM.MeldaVo.Video1
             Jalrobex.EventLogger.LogInfo("Creating video object");
             var f = new ASCOM.Utilities.Profile();
             f.DeviceType = "Video";
+            f.Dispose();
         }
 
         #region ASCOM Video Members
@@ -99,6 +100,7 @@ namespace ASCOM.MeldaVo.Video1
             {
                 result = selector.ShowDialog();
             }
+            selector.Dispose();
 
             // The OK branch only builds a Video profile object; the chosen driver is not stored by
             // this method.
@@ -106,6 +108,7 @@ namespace ASCOM.MeldaVo.Video1
             {
                 var f = new ASCOM.Utilities.Profile();
                 f.DeviceType = "Video";
+                f.Dispose();
             }
         }
 
@@ -152,6 +155,9 @@ namespace ASCOM.MeldaVo.Video1
         /// </summary>
         public void Dispose()
         {
+            // A client left connected is disconnected first, so the check below sees only the others.
+            if (SharedResources.myVideoHub.IsClientConnected(uniqueDriverID))
+                Connected = false;
             if (!SharedResources.isAClientConnected(SharedResources.myVideoHub))
             {
                 try
@@ -161,9 +167,9 @@ namespace ASCOM.MeldaVo.Video1
                     // this instance ready to recreate the driver.
                     realDriverExists = false; //This will force the DLL to check the profile store and recreate a new driver if necessary.
                     SharedResources.RealVideo.Dispose();
-                    SharedResources.RealVideo = null;
                 }
                 catch { }
+                SharedResources.RealVideo = null;
             }
             // uniqueDriverID is still null here if Connected was never used on this instance.
             SharedResources.myVideoHub.RemoveClient(uniqueDriverID);

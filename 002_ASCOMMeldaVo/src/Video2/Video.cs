@@ -40,7 +40,7 @@ namespace ASCOM.MeldaVo.Video2
         /// </summary>
         private void CheckRealDriverExists()
         {
-            if (realDriverExists == false)
+            if (realDriverExists == false || SharedResources.RealVideo2 == null)
             {
                 String driver = SharedResources.ProgIdVideo2;
                 // Only an empty ProgID is treated as "not chosen"; other values go straight to the
@@ -70,6 +70,7 @@ namespace ASCOM.MeldaVo.Video2
             Jalrobex.EventLogger.LogInfo("Creating video object");
             var f = new ASCOM.Utilities.Profile();
             f.DeviceType = "Video";
+            f.Dispose();
         }
 
         #region ASCOM Video Members
@@ -100,6 +101,7 @@ namespace ASCOM.MeldaVo.Video2
             {
                 result = selector.ShowDialog();
             }
+            selector.Dispose();
 
             // The OK branch only builds a Video profile object; the chosen driver is not stored by
             // this method.
@@ -107,6 +109,7 @@ namespace ASCOM.MeldaVo.Video2
             {
                 var f = new ASCOM.Utilities.Profile();
                 f.DeviceType = "Video";
+                f.Dispose();
             }
         }
 
@@ -153,6 +156,9 @@ namespace ASCOM.MeldaVo.Video2
         /// </summary>
         public void Dispose()
         {
+            // A client left connected is disconnected first, so the check below sees only the others.
+            if (SharedResources.myVideo2Hub.IsClientConnected(uniqueDriverID))
+                Connected = false;
             if (!SharedResources.isAClientConnected(SharedResources.myVideo2Hub))
             {
                 try
@@ -162,9 +168,9 @@ namespace ASCOM.MeldaVo.Video2
                     // this instance ready to recreate the driver.
                     realDriverExists = false; //This will force the DLL to check the profile store and recreate a new driver if necessary.
                     SharedResources.RealVideo2.Dispose();
-                    SharedResources.RealVideo2 = null;
                 }
                 catch { }
+                SharedResources.RealVideo2 = null;
             }
             // uniqueDriverID is still null here if Connected was never used on this instance.
             SharedResources.myVideo2Hub.RemoveClient(uniqueDriverID);
