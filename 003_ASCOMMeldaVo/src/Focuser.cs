@@ -27,12 +27,12 @@ namespace ASCOM.MeldaVo
         /// <summary>
         /// Creates the underlying driver on first use, from the ProgID stored in SharedResources.
         /// The flag belongs to this object, but the driver it creates is stored in shared state, so
-        /// every instance that has not yet set its own flag creates a new driver and replaces the
-        /// shared one.
+        /// an instance that has not yet set its own flag reuses the shared driver when there is one,
+        /// and any instance creates a new one after the shared driver was released.
         /// </summary>
         void CheckRealDriverExists()
         {
-            if (!realDriverExists)
+            if (!realDriverExists || SharedResources.RealFocuser == null)
             {
                 string p = ASCOM.MeldaVo.SharedResources.ProgIdFocuser;
                 // An empty ProgID means no driver has been picked in the setup dialog, so every
@@ -42,7 +42,8 @@ namespace ASCOM.MeldaVo
                     throw new System.ApplicationException("No Focuser driver has been selected yet.");
                 }
 
-                SharedResources.RealFocuser = new ASCOM.DriverAccess.Focuser(p);
+                if (SharedResources.RealFocuser == null)
+                    SharedResources.RealFocuser = new ASCOM.DriverAccess.Focuser(p);
                 realDriverExists = true;
             }
         }
@@ -59,6 +60,7 @@ namespace ASCOM.MeldaVo
             Jalrobex.EventLogger.LogInfo("Creating Focuser object");
             ASCOM.Utilities.Profile P = new ASCOM.Utilities.Profile();
             P.DeviceType = "Focuser";
+            P.Dispose();
         }
 
 
@@ -82,11 +84,13 @@ namespace ASCOM.MeldaVo
                 result = (DialogResult)fc[0].Invoke(new SetupDialogShower(f.ShowDialog));
             }
             else { result = f.ShowDialog(); }
+            f.Dispose();
 
             if (result == DialogResult.OK)
             {
                 ASCOM.Utilities.Profile P = new ASCOM.Utilities.Profile();
                 P.DeviceType = "Focuser";
+                P.Dispose();
 
             }
         }
@@ -129,20 +133,20 @@ namespace ASCOM.MeldaVo
                 Jalrobex.EventLogger.LogInfo("Disposing of focuser driver. Setting focuser realDriverExists to false");
                 realDriverExists = false;
                 SharedResources.RealFocuser.Dispose();
-                // Clearing the shared reference affects every other Focuser object that shares it,
-                // even those whose own flag is still set.
-                SharedResources.RealFocuser = null;
             }
             catch
             {
             }
+            // Clearing the shared reference affects every other Focuser object that shares it:
+            // even those whose own flag is still set create a fresh driver on their next call.
+            SharedResources.RealFocuser = null;
         }
 
         /// <summary>
         /// The connection state is kept in SharedResources and shared by all instances. This
-        /// property reads and writes only that stored value and does not forward it to the
-        /// underlying driver. It still requires a selected driver and throws if none has been
-        /// chosen.
+        /// property reads and writes SharedResources.FocuserConnected, which connects the
+        /// underlying driver for the first true and disconnects it for the last false. It still
+        /// requires a selected driver and throws if none has been chosen.
         /// </summary>
         public bool Connected
         {

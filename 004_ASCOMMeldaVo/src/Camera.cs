@@ -39,9 +39,9 @@ namespace ASCOM.MeldaVo
         private void CheckRealDriverExists()
         {
             // The flag belongs to this instance, but the driver it creates is stored in
-            // SharedResources. A second instance whose flag is still false creates a new driver
-            // and replaces the shared one.
-            if (!realDriverExists)
+            // SharedResources. A second instance whose flag is still false reuses the shared
+            // driver, and any instance creates a new one after the shared driver was released.
+            if (!realDriverExists || SharedResources.RealCamera == null)
             {
                 string camId = SharedResources.ProgIdCamera;
                 // Only an empty id is rejected here. Any other string is passed to the
@@ -51,7 +51,8 @@ namespace ASCOM.MeldaVo
                 {
                     throw new ApplicationException("No Camera driver has been selected yet.");
                 }
-                SharedResources.RealCamera = new DriverAccess.Camera(camId);
+                if (SharedResources.RealCamera == null)
+                    SharedResources.RealCamera = new DriverAccess.Camera(camId);
                 // The flag is set only after construction succeeds, so a failed attempt is retried
                 // on the next call.
                 realDriverExists = true;
@@ -64,6 +65,7 @@ namespace ASCOM.MeldaVo
             // written to it.
             var profile = new Profile();
             profile.DeviceType = "Camera";
+            profile.Dispose();
         }
 
         /// <summary>
@@ -89,12 +91,14 @@ namespace ASCOM.MeldaVo
                 dr = dialog.ShowDialog();
 
             }
+            dialog.Dispose();
             // Only an OK result reaches this block. The block itself only builds a Profile and
             // does not store the chosen driver.
             if (dr == DialogResult.OK)
             {
                 var profile = new Profile();
                 profile.DeviceType = "Focuser";
+                profile.Dispose();
             }
         }
 
@@ -147,17 +151,16 @@ namespace ASCOM.MeldaVo
                 EventLogger.LogInfo("Disposing of camera driver. Setting camera realDriverExists to false");
                 realDriverExists = false;
                 SharedResources.RealCamera.Dispose(); 
-                // Clearing the shared reference affects every instance that uses SharedResources,
-                // not only this one.
-                SharedResources.RealCamera = null;
             }
             catch { }
+            // Clearing the shared reference affects every instance that uses SharedResources,
+            // not only this one.
+            SharedResources.RealCamera = null;
         }
 
         /// <summary>
-        /// Connected is tracked by this hub in SharedResources.CameraConnected. It is never
-        /// forwarded to the real driver, so the real driver's own Connected state is not changed
-        /// here.
+        /// Connected is tracked by this hub in SharedResources.CameraConnected, which connects the
+        /// real driver for the first true and disconnects it for the last false.
         /// </summary>
         public bool Connected
         {

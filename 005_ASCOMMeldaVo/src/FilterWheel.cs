@@ -33,7 +33,7 @@ namespace ASCOM.MeldaVo
         /// </summary>
         private void CheckRealDriverExists()
         {
-            if (!realDriverExists)
+            if (!realDriverExists || SharedResources.RealFilterWheel == null)
             {
                 string progId = SharedResources.ProgIdFilterWheel;
                 // An empty ProgID means the setup dialog has not yet been completed with a choice.
@@ -45,9 +45,10 @@ namespace ASCOM.MeldaVo
                 }
                 // The real driver is created once and stored in SharedResources, so every
                 // FilterWheel instance in the server talks to the same underlying driver object.
-                SharedResources.RealFilterWheel = new ASCOM.DriverAccess.FilterWheel(progId);
-                // The flag is per instance, so a second instance still creates its own
-                // DriverAccess object and replaces the shared one.
+                if (SharedResources.RealFilterWheel == null)
+                    SharedResources.RealFilterWheel = new ASCOM.DriverAccess.FilterWheel(progId);
+                // The flag is per instance, so a second instance reuses the shared driver, and
+                // any instance creates a new one after the shared driver was released.
                 realDriverExists = true;
             }
         }
@@ -61,6 +62,7 @@ namespace ASCOM.MeldaVo
             Jalrobex.EventLogger.LogInfo("Creating FilterWheel object");
             ASCOM.Utilities.Profile p = new ASCOM.Utilities.Profile();
             p.DeviceType = "FilterWheel";
+            p.Dispose();
         }
 
         /// <summary>
@@ -86,6 +88,7 @@ namespace ASCOM.MeldaVo
                 // modally on the calling thread.
                 dor = setup.ShowDialog();
             }
+            setup.Dispose();
 
             //The user selected OK
             if (dor == DialogResult.OK)
@@ -95,6 +98,7 @@ namespace ASCOM.MeldaVo
                 // picker.
                 ASCOM.Utilities.Profile p = new ASCOM.Utilities.Profile();
                 p.DeviceType = "FilterWheel";
+                p.Dispose();
             }
         }
 
@@ -203,11 +207,11 @@ namespace ASCOM.MeldaVo
                 // Dispose recreates the driver even if disposing it throws.
                 realDriverExists = false;
                 // This disposes the driver shared by all instances, so any other instance still
-                // holding realDriverExists as true will hit a null RealFilterWheel.
+                // holding realDriverExists as true creates a new one on its next call.
                 SharedResources.RealFilterWheel.Dispose();
-                SharedResources.RealFilterWheel = null;
             }
             catch { }
+            SharedResources.RealFilterWheel = null;
         }
 
         #region Common Properties and Methods
@@ -220,7 +224,7 @@ namespace ASCOM.MeldaVo
             get
             {
                 CheckRealDriverExists();
-                // Connection state comes from the server-wide shared flag, not from the real
+                // Connection state comes from the server-wide shared property, which reads the real
                 // driver, so all clients of this server see the same value.
                 return SharedResources.FilterWheelConnected;
             }
@@ -230,8 +234,8 @@ namespace ASCOM.MeldaVo
                 // Requires a selected driver, so setting Connected before setup throws rather than
                 // recording the state.
                 CheckRealDriverExists();
-                // Only the shared flag is written; the real driver's own Connected property is not
-                // set here.
+                // The shared property connects the real driver for the first true and disconnects
+                // it for the last false.
                 SharedResources.FilterWheelConnected = value;
             }
         }

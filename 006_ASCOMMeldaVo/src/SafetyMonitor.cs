@@ -29,7 +29,7 @@ namespace ASCOM.MeldaVo
             // The real driver is created once per hub object and then reused, until Dispose clears
             // the flag. While no driver has been picked, every forwarded member throws instead of
             // returning a default value.
-            if (!realDriverExists)
+            if (!realDriverExists || SharedResources.RealSafetyMonitor == null)
             {
                 string progId = SharedResources.ProgIdSafetyMonitor;
                 // An empty ProgId means no driver has been picked in the dialog yet.
@@ -38,9 +38,9 @@ namespace ASCOM.MeldaVo
                     throw new System.ApplicationException("No Safety Monitor driver has been selected yet.");
                 }
                 // The driver is kept in SharedResources, not in this object, so the field is
-                // shared by all hub objects; each hub that has not yet created it here replaces it
-                // with a new instance.
-                SharedResources.RealSafetyMonitor = new ASCOM.DriverAccess.SafetyMonitor(progId);
+                // shared by all hub objects; a hub object creates it only when no other has.
+                if (SharedResources.RealSafetyMonitor == null)
+                    SharedResources.RealSafetyMonitor = new ASCOM.DriverAccess.SafetyMonitor(progId);
                 realDriverExists = true;
             }
         }
@@ -51,6 +51,7 @@ namespace ASCOM.MeldaVo
             // The profile is created and its DeviceType set, but it is not used after that.
             ASCOM.Utilities.Profile profile = new ASCOM.Utilities.Profile();
             profile.DeviceType = "SafetyMonitor";
+            profile.Dispose();
         }
 
         //
@@ -81,12 +82,14 @@ namespace ASCOM.MeldaVo
             {
                 my_result = mydlg.ShowDialog();
             }
+            mydlg.Dispose();
             // Nothing is stored on OK: the profile is created and its DeviceType set, and no value
             // is written.
             if (my_result == System.Windows.Forms.DialogResult.OK)
             {
                 ASCOM.Utilities.Profile setProgIDProfile = new ASCOM.Utilities.Profile();
                 setProgIDProfile.DeviceType = "SafetyMonitor";
+                setProgIDProfile.Dispose();
             }
         }
 
@@ -135,9 +138,9 @@ namespace ASCOM.MeldaVo
                 // disposing the old one throws.
                 realDriverExists = false;
                 ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealSafetyMonitor).Dispose();
-                SharedResources.RealSafetyMonitor = null;
             }
             catch { }
+            SharedResources.RealSafetyMonitor = null;
         }
 
         /// <summary>
@@ -147,15 +150,14 @@ namespace ASCOM.MeldaVo
         /// <value><c>true</c> if connected; otherwise, <c>false</c>.</value>
         public bool Connected
         {
-            // Reads the state this hub keeps in SharedResources and does not ask the real driver,
-            // so it can differ from what the real driver reports.
+            // Reads the state through SharedResources, which asks the real driver.
             get
             {
                 CheckRealDriverExists();
                 return SharedResources.SafetyMonitorConnected;
             }
-            // Only the shared flag is set; Connected is never passed to the real driver. The call
-            // still fails if no driver has been picked.
+            // SharedResources passes Connected to the real driver for the first true and the last
+            // false. The call still fails if no driver has been picked.
             set
             {
                 Jalrobex.EventLogger.LogInfo("Setting SafetyMonitor Driver Connected state to " + value.ToString());

@@ -37,7 +37,7 @@ namespace ASCOM.MeldaVo
         /// </summary>
         private void CheckRealDriverExists()
         {
-            if (!realDriverExists)
+            if (!realDriverExists || SharedResources.RealSwitch == null)
             {
                 EventLogger.LogInfo("Server switch driver doesn't exist. Creating it now...");
                 string progId = SharedResources.ProgIdSwitch;
@@ -47,9 +47,10 @@ namespace ASCOM.MeldaVo
                 {
                     throw new ApplicationException("No switch driver has been selected yet.");
                 }
-                // Replaces any driver already held in SharedResources with a new one for the
-                // current ProgId.
-                SharedResources.RealSwitch = new ASCOM.DriverAccess.Switch(progId);
+                // Creates the driver for the current ProgId unless SharedResources already holds
+                // one.
+                if (SharedResources.RealSwitch == null)
+                    SharedResources.RealSwitch = new ASCOM.DriverAccess.Switch(progId);
                 realDriverExists = true;
             }
         }
@@ -59,6 +60,7 @@ namespace ASCOM.MeldaVo
             EventLogger.LogInfo("Creating switch object");
             Profile p = new Profile();
             p.DeviceType = "Switch";
+            p.Dispose();
         }
 
         #region ISwitch Implementation
@@ -81,11 +83,13 @@ namespace ASCOM.MeldaVo
             {
                 res = setupDialog.ShowDialog();
             }
+            setupDialog.Dispose();
 
             if (res == System.Windows.Forms.DialogResult.OK)
             {
                 Profile p = new Profile();
                 p.DeviceType = "Switch";
+                p.Dispose();
             }
         }
 
@@ -132,11 +136,11 @@ namespace ASCOM.MeldaVo
                 EventLogger.LogInfo("Disposing of filterwheel driver. Setting filterwheel realDriverExists to false");
                 realDriverExists = false;
                 SharedResources.RealSwitch.Dispose();
-                SharedResources.RealSwitch = null;
             }
             catch
             {
             }
+            SharedResources.RealSwitch = null;
         }
         /// <summary>
         /// Connected reads and writes SharedResources.SwitchConnected instead of

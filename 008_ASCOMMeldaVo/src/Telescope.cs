@@ -54,7 +54,7 @@ namespace ASCOM.MeldaVo
         {
             // The flag is per served object, while the driver itself lives in SharedResources and
             // is shared by every instance in the server.
-            if (!realDriverExists)
+            if (!realDriverExists || SharedResources.RealTelescope == null)
             {
                 Jalrobex.EventLogger.LogInfo("Server telescope driver doesn't exist. Creating it now...");
                 string progid = SharedResources.ProgIdTelescope;
@@ -63,11 +63,11 @@ namespace ASCOM.MeldaVo
                 // reference later on.
                 if (progid == "") { throw new System.ApplicationException("No telescope driver has been selected yet."); }
                 // Creation is lazy: the first member touched (property or method) builds the
-                // driver here, so even reading Name can fail if no driver was chosen. The new
-                // instance replaces whatever SharedResources.RealTelescope held, so another served
-                // object that already created one keeps its own flag but now talks to this newer
-                // instance.
-                SharedResources.RealTelescope = new ASCOM.DriverAccess.Telescope(progid); // don't need full progid since this was the same place all chooser work was done
+                // driver here, so even reading Name can fail if no driver was chosen. A driver
+                // that another served object already created in SharedResources.RealTelescope is
+                // reused.
+                if (SharedResources.RealTelescope == null)
+                    SharedResources.RealTelescope = new ASCOM.DriverAccess.Telescope(progid); // don't need full progid since this was the same place all chooser work was done
 
                 // Set only after construction succeeds, so a failed creation throws again on the
                 // next call and retries rather than leaving the flag true with no driver behind
@@ -93,10 +93,12 @@ namespace ASCOM.MeldaVo
                 // thread through Invoke, so the dialog runs on a thread that pumps messages. The
                 // call blocks until the dialog closes and its result is discarded.
                 openForms[0].Invoke(new SetupDialogShower(picker.ShowDialog));
+                picker.Dispose();
                 return;
             }
             // With no forms open the dialog is shown directly on the calling thread.
             picker.ShowDialog();
+            picker.Dispose();
         }
 
 
@@ -133,15 +135,17 @@ namespace ASCOM.MeldaVo
 
         /// <summary>
         /// Unlike every other member this does not call CheckRealDriverExists first, so it acts on
-        /// whatever SharedResources.RealTelescope currently holds.
+        /// whatever SharedResources.RealTelescope currently holds, which is nothing if no member
+        /// has created the driver yet.
         /// </summary>
         public void Dispose()
         {
             Jalrobex.EventLogger.LogInfo("Disposing real telescope driver and setting realDriverExists to false");
-            ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealTelescope).Dispose();
-            // Clearing the flag makes the next call on this object build a fresh driver through
-            // CheckRealDriverExists. Other served objects keep their own flag set and still point
-            // at the shared reference that was just disposed.
+            if (SharedResources.RealTelescope != null)
+                ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealTelescope).Dispose();
+            // Clearing the shared reference makes the next call on any served object build a fresh
+            // driver through CheckRealDriverExists, instead of using the one just disposed.
+            SharedResources.RealTelescope = null;
             realDriverExists = false;
         }
 

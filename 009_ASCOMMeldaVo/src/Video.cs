@@ -36,12 +36,13 @@ namespace ASCOM.MeldaVo
 
         /// <summary>
         /// Creates the real driver on first use and stores it in the shared slot. The flag is per
-        /// instance while RealVideo is shared, so each new Video object's first call builds a fresh
-        /// DriverAccess.Video and replaces whatever another instance had stored there.
+        /// instance while RealVideo is shared, so a new Video object's first call reuses what
+        /// another instance had stored there, and builds a fresh DriverAccess.Video only when the
+        /// slot is empty.
         /// </summary>
         private void CheckRealDriverExists()
         {
-            if (!realDriverExists)
+            if (!realDriverExists || SharedResources.RealVideo == null)
             {
                 string progID = SharedResources.ProgIdVideo;
                 // An empty ProgID means the setup dialog has never been completed. The throw comes
@@ -51,7 +52,8 @@ namespace ASCOM.MeldaVo
                     // Oops no driver has been selected yet
                     throw new System.ApplicationException("No video driver has been selected yet.");
                 }
-                SharedResources.RealVideo = new DriverAccess.Video(progID);
+                if (SharedResources.RealVideo == null)
+                    SharedResources.RealVideo = new DriverAccess.Video(progID);
                 // The flag is set only after the constructor returns. If creating the driver
                 // throws, nothing is marked as existing and the next call retries.
                 realDriverExists = true;
@@ -70,6 +72,7 @@ namespace ASCOM.MeldaVo
             
             Utilities.Profile reg = new Utilities.Profile();
             reg.DeviceType = "Video";
+            reg.Dispose();
         }
         //
         // Public access to shared resources
@@ -92,11 +95,13 @@ namespace ASCOM.MeldaVo
                 Result = (DialogResult)FC[0].Invoke(new SetupDialogShower(P1.ShowDialog));
             else
                 Result = P1.ShowDialog();
+            P1.Dispose();
 
             if (Result == DialogResult.OK)
             {
                 Utilities.Profile reg = new Utilities.Profile();
                 reg.DeviceType = "Video";
+                reg.Dispose();
             }
         }
         /// <summary>
@@ -143,14 +148,14 @@ namespace ASCOM.MeldaVo
                 // If no real driver was ever created, RealVideo is null here. The resulting
                 // exception is swallowed by the empty catch, so Dispose never throws.
                 SharedResources.RealVideo.Dispose();
-                SharedResources.RealVideo = null;
             }
             catch { }
+            SharedResources.RealVideo = null;
         }
 
         /// <summary>
-        /// Connection state comes from the shared hub state, not from the real driver. Even so,
-        /// reading it requires a selected driver and throws if none has been chosen.
+        /// Connection state comes from SharedResources, which reads the real driver. Reading it
+        /// requires a selected driver and throws if none has been chosen.
         /// </summary>
         public bool Connected
         {
@@ -163,8 +168,8 @@ namespace ASCOM.MeldaVo
             {
                 Jalrobex.EventLogger.LogInfo("Setting Video Driver Connected state to " + value.ToString());
                 CheckRealDriverExists();
-                // Only the shared flag is recorded, so other devices on the same hub see the
-                // change. The real driver's own Connected property is not set here.
+                // Recorded through SharedResources, which connects the real driver for the first
+                // true and disconnects it for the last false.
                 SharedResources.VideoConnected = value;
             }
         }

@@ -21,7 +21,7 @@ namespace ASCOM.MeldaVo
     {
         /// <summary>
         /// Per-instance flag, but the created rotator is stored in SharedResources, so a second
-        /// instance that still has this false replaces the shared object with a new one.
+        /// instance that still has this false reuses the shared object.
         /// </summary>
         private bool realDriverExists = false;
        
@@ -31,7 +31,7 @@ namespace ASCOM.MeldaVo
          */
         private void CheckRealDriverExists()
         {
-            if (!realDriverExists)
+            if (!realDriverExists || SharedResources.RealRotator2 == null)
             {
                 String currentFocuserProgId;
                 currentFocuserProgId = SharedResources.ProgIdRotator2;
@@ -43,7 +43,8 @@ namespace ASCOM.MeldaVo
                 }
                 // The rotator is created from the ProgID as it stands now; choosing another driver
                 // later does not replace an object already created through this instance.
-                SharedResources.RealRotator2 = new ASCOM.DriverAccess.Rotator(currentFocuserProgId);
+                if (SharedResources.RealRotator2 == null)
+                    SharedResources.RealRotator2 = new ASCOM.DriverAccess.Rotator(currentFocuserProgId);
                 // Set only after construction succeeds, so a failed creation is retried on the
                 // next call.
                 realDriverExists = true;
@@ -60,6 +61,7 @@ namespace ASCOM.MeldaVo
             Jalrobex.EventLogger.LogInfo("Creating rotator object");
             ASCOM.Utilities.Profile P = new ASCOM.Utilities.Profile();
             P.DeviceType = "Rotator";
+            P.Dispose();
         }
 
         //
@@ -93,6 +95,7 @@ namespace ASCOM.MeldaVo
                 // There are no open forms, so create one to make the required call
                 result = FormMain.ShowDialog();
             }
+            FormMain.Dispose();
             // Set the profile device type if the OK button had been pressed
             if (result == System.Windows.Forms.DialogResult.OK)
             {
@@ -100,6 +103,7 @@ namespace ASCOM.MeldaVo
                 // or written through it.
                 ASCOM.Utilities.Profile P = new ASCOM.Utilities.Profile();
                 P.DeviceType = "Rotator";
+                P.Dispose();
             }
         }
 
@@ -143,11 +147,11 @@ namespace ASCOM.MeldaVo
                 // Throws when nothing was created; the empty catch swallows that along with any
                 // failure from the underlying driver.
                 SharedResources.RealRotator2.Dispose();
-                // Other Rotator instances whose flag is still true will then call through this
-                // null reference.
-                SharedResources.RealRotator2 = null;
             }
             catch { }
+            // Other Rotator instances whose flag is still true then create a new driver on
+            // their next call.
+            SharedResources.RealRotator2 = null;
         }
 
         public bool Connected
@@ -155,8 +159,8 @@ namespace ASCOM.MeldaVo
             get
             {
                 CheckRealDriverExists();
-                // The value comes from the shared flag, not the underlying driver, so all clients
-                // see one state; reading still requires a selected driver.
+                // The value comes from SharedResources, which reads the underlying driver, so all
+                // clients see one state; reading still requires a selected driver.
                 return SharedResources.Rotator2Connected;
             }
             set
@@ -165,7 +169,7 @@ namespace ASCOM.MeldaVo
                 // selected.
                 Jalrobex.EventLogger.LogInfo("Setting Rotator Driver Connected state to " + value.ToString());
                 CheckRealDriverExists();
-                // Only the shared flag is written; the underlying driver is not told here.
+                // SharedResources tells the underlying driver for the first true and the last false.
                 SharedResources.Rotator2Connected = value;
             }
         }
