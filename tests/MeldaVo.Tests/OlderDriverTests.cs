@@ -7,8 +7,9 @@ using Xunit;
 namespace MeldaVo.Tests
 {
     /// <summary>
-    /// The older single versions of eight served drivers (parts 003 to 010), each loaded from the
-    /// folder it is built to, with the stand-in device chosen.
+    /// The older single versions of eight served drivers (ASCOM.MeldaVo.Focuser to
+    /// ASCOM.MeldaVo.Rotator), each loaded from the folder it is built to, with the stand-in device
+    /// chosen.
     /// </summary>
     public class OlderDriverTests
     {
@@ -17,26 +18,27 @@ namespace MeldaVo.Tests
             Choices.ChooseStandInDevices();
         }
 
-        static dynamic Create(string part, string device)
+        static dynamic Create(string device)
         {
-            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "bin", "older", part, "ASCOM.MeldaVo." + device + ".dll");
-            return Activator.CreateInstance(Assembly.LoadFrom(file).GetType("ASCOM.MeldaVo." + device));
+            string assembly = "ASCOM.MeldaVo." + device;
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "bin", "older", assembly, assembly + ".dll");
+            return Activator.CreateInstance(Assembly.LoadFrom(file).GetType(assembly));
         }
 
         [Theory]
-        [InlineData("003", "Focuser", "RealFocuser")]
-        [InlineData("004", "Camera", "RealCamera")]
-        [InlineData("005", "FilterWheel", "RealFilterWheel")]
-        [InlineData("006", "SafetyMonitor", "RealSafetyMonitor")]
-        [InlineData("007", "Switch", "RealSwitch")]
-        [InlineData("008", "Telescope", "RealTelescope")]
-        [InlineData("009", "Video", "RealVideo")]
-        [InlineData("010", "Rotator", "RealRotator2")]
-        public void Clients_share_one_driver_and_a_disposed_client_leaves_the_others_working(string part, string device, string realDriver)
+        [InlineData("Focuser", "RealFocuser")]
+        [InlineData("Camera", "RealCamera")]
+        [InlineData("FilterWheel", "RealFilterWheel")]
+        [InlineData("SafetyMonitor", "RealSafetyMonitor")]
+        [InlineData("Switch", "RealSwitch")]
+        [InlineData("Telescope", "RealTelescope")]
+        [InlineData("Video", "RealVideo")]
+        [InlineData("Rotator", "RealRotator2")]
+        public void Clients_share_one_driver_and_a_disposed_client_leaves_the_others_working(string device, string realDriver)
         {
             FieldInfo shared = typeof(SharedResources).GetField(realDriver);
-            dynamic first = Create(part, device);
-            dynamic second = Create(part, device);
+            dynamic first = Create(device);
+            dynamic second = Create(device);
             first.Connected = true;
             Assert.True(first.Connected);
             object driver = shared.GetValue(null);
