@@ -98,35 +98,32 @@ namespace ASCOM.MeldaVo
             get
             {
                 CheckRealDriverExists();
-                // Members of the common driver interface go through the AscomDriver base type of
-                // the DriverAccess wrapper; IsSafe, which belongs only to a safety monitor, is
-                // called on the wrapper directly.
-                return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealSafetyMonitor).SupportedActions;
+                return SharedResources.RealSafetyMonitor.SupportedActions;
             }
         }
 
         public String Action(string actionName, string actionParameters)
         {
             CheckRealDriverExists();
-            return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealSafetyMonitor).Action(actionName, actionParameters);
+            return SharedResources.RealSafetyMonitor.Action(actionName, actionParameters);
         }
 
         public void CommandBlind(string command, bool raw)
         {
             CheckRealDriverExists();
-            ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealSafetyMonitor).CommandBlind(command, raw);
+            SharedResources.RealSafetyMonitor.CommandBlind(command, raw);
         }
 
         public bool CommandBool(string command, bool raw)
         {
             CheckRealDriverExists();
-            return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealSafetyMonitor).CommandBool(command, raw);
+            return SharedResources.RealSafetyMonitor.CommandBool(command, raw);
         }
 
         public string CommandString(string command, bool raw)
         {
             CheckRealDriverExists();
-            return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealSafetyMonitor).CommandString(command, raw);
+            return SharedResources.RealSafetyMonitor.CommandString(command, raw);
         }
 
         public void Dispose()
@@ -137,7 +134,7 @@ namespace ASCOM.MeldaVo
                 // The flag is cleared first, so the next call creates a new driver even if
                 // disposing the old one throws.
                 realDriverExists = false;
-                ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealSafetyMonitor).Dispose();
+                SharedResources.RealSafetyMonitor.Dispose();
             }
             catch { }
             SharedResources.RealSafetyMonitor = null;
@@ -175,7 +172,7 @@ namespace ASCOM.MeldaVo
             get
             {
                 CheckRealDriverExists();
-                return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealSafetyMonitor).Description;
+                return SharedResources.RealSafetyMonitor.Description;
             }
         }
 
@@ -188,7 +185,7 @@ namespace ASCOM.MeldaVo
             get
             {
                 CheckRealDriverExists();
-                return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealSafetyMonitor).DriverInfo;
+                return SharedResources.RealSafetyMonitor.DriverInfo;
             }
         }
 
@@ -201,7 +198,7 @@ namespace ASCOM.MeldaVo
             get
             {
                 CheckRealDriverExists();
-                return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealSafetyMonitor).DriverVersion;
+                return SharedResources.RealSafetyMonitor.DriverVersion;
             }
         }
 
@@ -214,7 +211,7 @@ namespace ASCOM.MeldaVo
             get
             {
                 CheckRealDriverExists();
-                return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealSafetyMonitor).InterfaceVersion;
+                return SharedResources.RealSafetyMonitor.InterfaceVersion;
             }
         }
 
@@ -227,7 +224,7 @@ namespace ASCOM.MeldaVo
             get
             {
                 CheckRealDriverExists();
-                return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealSafetyMonitor).Name;
+                return SharedResources.RealSafetyMonitor.Name;
             }
         }
         #endregion

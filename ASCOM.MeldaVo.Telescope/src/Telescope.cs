@@ -110,27 +110,25 @@ namespace ASCOM.MeldaVo
         public string Action(string actionName, string actionParameters)
         {
             CheckRealDriverExists();
-            // The cast selects the AscomDriver base members (Action, Command*, Description, Name
-            // and the like) that are shared by all DriverAccess device classes.
-            return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealTelescope).Action(actionName, actionParameters);
+            return SharedResources.RealTelescope.Action(actionName, actionParameters);
         }
 
         public void CommandBlind(string command, bool raw)
         {
             CheckRealDriverExists();
-            ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealTelescope).CommandBlind(command, raw);
+            SharedResources.RealTelescope.CommandBlind(command, raw);
         }
 
         public bool CommandBool(string command, bool raw)
         {
             CheckRealDriverExists();
-            return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealTelescope).CommandBool(command, raw);
+            return SharedResources.RealTelescope.CommandBool(command, raw);
         }
 
         public string CommandString(string command, bool raw)
         {
             CheckRealDriverExists();
-            return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealTelescope).CommandString(command, raw);
+            return SharedResources.RealTelescope.CommandString(command, raw);
         }
 
         /// <summary>
@@ -142,7 +140,7 @@ namespace ASCOM.MeldaVo
         {
             Jalrobex.EventLogger.LogInfo("Disposing real telescope driver and setting realDriverExists to false");
             if (SharedResources.RealTelescope != null)
-                ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealTelescope).Dispose();
+                SharedResources.RealTelescope.Dispose();
             // Clearing the shared reference makes the next call on any served object build a fresh
             // driver through CheckRealDriverExists, instead of using the one just disposed.
             SharedResources.RealTelescope = null;
@@ -293,7 +291,7 @@ namespace ASCOM.MeldaVo
             get
             {
                 CheckRealDriverExists();
-                return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealTelescope).Description;
+                return SharedResources.RealTelescope.Description;
             }
         }
 
@@ -302,7 +300,7 @@ namespace ASCOM.MeldaVo
             get
             {
                 CheckRealDriverExists();
-                return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealTelescope).DriverInfo;
+                return SharedResources.RealTelescope.DriverInfo;
             }
         }
 
@@ -311,7 +309,7 @@ namespace ASCOM.MeldaVo
             get
             {
                 CheckRealDriverExists();
-                return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealTelescope).DriverVersion;
+                return SharedResources.RealTelescope.DriverVersion;
             }
         }
 
@@ -322,7 +320,7 @@ namespace ASCOM.MeldaVo
                 CheckRealDriverExists();
                 // This reports the real driver's interface version, not a number fixed by this
                 // class.
-                return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealTelescope).InterfaceVersion;
+                return SharedResources.RealTelescope.InterfaceVersion;
             }
         }
 
@@ -331,7 +329,7 @@ namespace ASCOM.MeldaVo
             get
             {
                 CheckRealDriverExists();
-                return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealTelescope).Name;
+                return SharedResources.RealTelescope.Name;
             }
         }
 
@@ -343,7 +341,7 @@ namespace ASCOM.MeldaVo
             get
             {
                 CheckRealDriverExists();
-                return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealTelescope).SupportedActions;
+                return SharedResources.RealTelescope.SupportedActions;
             }
         }
 

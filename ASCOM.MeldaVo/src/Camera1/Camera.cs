@@ -71,11 +71,11 @@ namespace ASCOM.MeldaVo.Camera1
                 // If there are already Forms open in the application, show the dialog on the thread that owns them
                 DialogReault = (DialogResult)FormsOpen[0].Invoke((SetupDialogShower)delegate
                 {
-                    return (DialogResult)DriverPickerForm1.ShowDialog();
+                    return DriverPickerForm1.ShowDialog();
                 });
             else
                 // No other Form is open, so show the dialog directly
-                DialogReault = (DialogResult)DriverPickerForm1.ShowDialog();
+                DialogReault = DriverPickerForm1.ShowDialog();
             DriverPickerForm1.Dispose();
             // Only an OK result goes on to the profile step; Cancel or closing the window leaves
             // the profile untouched.
@@ -97,34 +97,32 @@ namespace ASCOM.MeldaVo.Camera1
             get
             {
                 CheckRealDriverExists();
-                // Common members are reached through the AscomDriver base type, while
-                // camera-specific members further down use the Camera type directly.
-                return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealCamera).SupportedActions;
+                return SharedResources.RealCamera.SupportedActions;
             }
         }
 
         public string Action(string actionName, string actionParameters)
         {
             CheckRealDriverExists();
-            return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealCamera).Action(actionName, actionParameters);
+            return SharedResources.RealCamera.Action(actionName, actionParameters);
         }
 
         public void CommandBlind(string command, bool raw)
         {
             CheckRealDriverExists();
-            ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealCamera).CommandBlind(command, raw);
+            SharedResources.RealCamera.CommandBlind(command, raw);
         }
 
         public bool CommandBool(string command, bool raw)
         {
             CheckRealDriverExists();
-            return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealCamera).CommandBool(command, raw);
+            return SharedResources.RealCamera.CommandBool(command, raw);
         }
 
         public string CommandString(string command, bool raw)
         {
             CheckRealDriverExists();
-            return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealCamera).CommandString(command, raw);
+            return SharedResources.RealCamera.CommandString(command, raw);
         }
 
         /// <summary>
@@ -148,7 +146,7 @@ namespace ASCOM.MeldaVo.Camera1
                     // Cleared before the real driver is disposed, so a later call on this instance
                     // goes back through CheckRealDriverExists and builds a new driver.
                     realDriverExists = false;
-                    ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealCamera).Dispose();
+                    SharedResources.RealCamera.Dispose();
                 }
                 catch { }
                 // Nulling the shared field lets the next CheckRealDriverExists from any
@@ -219,7 +217,7 @@ namespace ASCOM.MeldaVo.Camera1
             get
             {
                 CheckRealDriverExists();
-                return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealCamera).Description;
+                return SharedResources.RealCamera.Description;
             }
         }
 
@@ -228,7 +226,7 @@ namespace ASCOM.MeldaVo.Camera1
             get
             {
                 CheckRealDriverExists();
-                return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealCamera).DriverInfo;
+                return SharedResources.RealCamera.DriverInfo;
             }
         }
 
@@ -237,7 +235,7 @@ namespace ASCOM.MeldaVo.Camera1
             get
             {
                 CheckRealDriverExists();
-                return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealCamera).DriverVersion;
+                return SharedResources.RealCamera.DriverVersion;
             }
         }
 
@@ -246,7 +244,7 @@ namespace ASCOM.MeldaVo.Camera1
             get
             {
                 CheckRealDriverExists();
-                return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealCamera).InterfaceVersion;
+                return SharedResources.RealCamera.InterfaceVersion;
             }
         }
 
@@ -255,7 +253,7 @@ namespace ASCOM.MeldaVo.Camera1
             get
             {
                 CheckRealDriverExists();
-                return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealCamera).Name;
+                return SharedResources.RealCamera.Name;
             }
         }
         #endregion

@@ -51,11 +51,11 @@ namespace ASCOM.MeldaVo.Camera2
                 // If there are already Forms open in the application, show the dialog on the thread that owns them
                 DialogReault = (DialogResult)FormsOpen[0].Invoke((SetupDialogShower)delegate
                 {
-                    return (DialogResult)DriverPickerForm1.ShowDialog();
+                    return DriverPickerForm1.ShowDialog();
                 });
             else
                 // No other Form is open, so show the dialog directly
-                DialogReault = (DialogResult)DriverPickerForm1.ShowDialog();
+                DialogReault = DriverPickerForm1.ShowDialog();
             DriverPickerForm1.Dispose();
             if (DialogReault == DialogResult.OK)
             {
@@ -70,32 +70,32 @@ namespace ASCOM.MeldaVo.Camera2
             get
             {
                 CheckRealDriverExists();
-                return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealCamera2).SupportedActions;
+                return SharedResources.RealCamera2.SupportedActions;
             }
         }
 
         public string Action(string actionName, string actionParameters)
         {
             CheckRealDriverExists();
-            return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealCamera2).Action(actionName, actionParameters);
+            return SharedResources.RealCamera2.Action(actionName, actionParameters);
         }
 
         public void CommandBlind(string command, bool raw)
         {
             CheckRealDriverExists();
-            ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealCamera2).CommandBlind(command, raw);
+            SharedResources.RealCamera2.CommandBlind(command, raw);
         }
 
         public bool CommandBool(string command, bool raw)
         {
             CheckRealDriverExists();
-            return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealCamera2).CommandBool(command, raw);
+            return SharedResources.RealCamera2.CommandBool(command, raw);
         }
 
         public string CommandString(string command, bool raw)
         {
             CheckRealDriverExists();
-            return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealCamera2).CommandString(command, raw);
+            return SharedResources.RealCamera2.CommandString(command, raw);
         }
 
         /// <summary>
@@ -114,7 +114,7 @@ namespace ASCOM.MeldaVo.Camera2
 
                     Jalrobex.EventLogger.LogInfo("Disposing of" + uniqueDriverID + " driver. Setting realDriverExists to false");
                     realDriverExists = false;
-                    ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealCamera2).Dispose();
+                    SharedResources.RealCamera2.Dispose();
                 }
                 catch { }
                 SharedResources.RealCamera2 = null;
@@ -172,7 +172,7 @@ namespace ASCOM.MeldaVo.Camera2
             get
             {
                 CheckRealDriverExists();
-                return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealCamera2).Description;
+                return SharedResources.RealCamera2.Description;
             }
         }
 
@@ -181,7 +181,7 @@ namespace ASCOM.MeldaVo.Camera2
             get
             {
                 CheckRealDriverExists();
-                return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealCamera2).DriverInfo;
+                return SharedResources.RealCamera2.DriverInfo;
             }
         }
 
@@ -190,7 +190,7 @@ namespace ASCOM.MeldaVo.Camera2
             get
             {
                 CheckRealDriverExists();
-                return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealCamera2).DriverVersion;
+                return SharedResources.RealCamera2.DriverVersion;
             }
         }
 
@@ -199,7 +199,7 @@ namespace ASCOM.MeldaVo.Camera2
             get
             {
                 CheckRealDriverExists();
-                return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealCamera2).InterfaceVersion;
+                return SharedResources.RealCamera2.InterfaceVersion;
             }
         }
 
@@ -208,7 +208,7 @@ namespace ASCOM.MeldaVo.Camera2
             get
             {
                 CheckRealDriverExists();
-                return ((ASCOM.DriverAccess.AscomDriver)SharedResources.RealCamera2).Name;
+                return SharedResources.RealCamera2.Name;
             }
         }
         #endregion

@@ -121,7 +121,7 @@ namespace ASCOM.MeldaVo.Focuser1
         {
             // Every pass-through ensures the shared driver exists first.
             CheckRealDriverExists();
-            return (SharedResources.RealFocuser as DriverAccess.Focuser).Action(actionName, actionParameters);
+            return SharedResources.RealFocuser.Action(actionName, actionParameters);
         }
 
         /// <summary>
@@ -131,7 +131,7 @@ namespace ASCOM.MeldaVo.Focuser1
         public void CommandBlind(string command, bool raw)
         {
             CheckRealDriverExists();
-            (SharedResources.RealFocuser as DriverAccess.Focuser).CommandBlind(command, raw);
+            SharedResources.RealFocuser.CommandBlind(command, raw);
         }
         /// <summary>
         /// </summary>
@@ -141,7 +141,7 @@ namespace ASCOM.MeldaVo.Focuser1
         public bool CommandBool(string command, bool raw)
         {
             CheckRealDriverExists();
-            return (SharedResources.RealFocuser as DriverAccess.Focuser).CommandBool(command, raw);
+            return SharedResources.RealFocuser.CommandBool(command, raw);
         }
         /// <summary>
         /// </summary>
@@ -151,7 +151,7 @@ namespace ASCOM.MeldaVo.Focuser1
         public string CommandString(string command, bool raw)
         {
             CheckRealDriverExists();
-            return (SharedResources.RealFocuser as DriverAccess.Focuser).CommandString(command, raw);
+            return SharedResources.RealFocuser.CommandString(command, raw);
         }
         /// <summary>
         /// disposes of the real driver if no client is still connected; the uniqueidentifier is removed. 
@@ -173,7 +173,7 @@ namespace ASCOM.MeldaVo.Focuser1
                     // The flag is cleared first, so a failed release still leads to a recheck on
                     // the next call.
                     this.realDriverExists = false;
-                    (SharedResources.RealFocuser as DriverAccess.Focuser).Dispose();
+                    SharedResources.RealFocuser.Dispose();
 
                 }
                 catch { }
@@ -250,7 +250,7 @@ namespace ASCOM.MeldaVo.Focuser1
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealFocuser as DriverAccess.Focuser).Description;
+                return SharedResources.RealFocuser.Description;
             }
         }
         /// <summary>
@@ -262,7 +262,7 @@ namespace ASCOM.MeldaVo.Focuser1
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealFocuser as DriverAccess.Focuser).DriverInfo;
+                return SharedResources.RealFocuser.DriverInfo;
             }
         }
         /// <summary>
@@ -274,7 +274,7 @@ namespace ASCOM.MeldaVo.Focuser1
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealFocuser as DriverAccess.Focuser).DriverVersion;
+                return SharedResources.RealFocuser.DriverVersion;
             }
 
         }
@@ -287,7 +287,7 @@ namespace ASCOM.MeldaVo.Focuser1
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealFocuser as DriverAccess.Focuser).InterfaceVersion;
+                return SharedResources.RealFocuser.InterfaceVersion;
             }
 
         }
@@ -300,7 +300,7 @@ namespace ASCOM.MeldaVo.Focuser1
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealFocuser as DriverAccess.Focuser).Name;
+                return SharedResources.RealFocuser.Name;
             }
         }
         /// <summary>
@@ -312,7 +312,7 @@ namespace ASCOM.MeldaVo.Focuser1
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealFocuser as DriverAccess.Focuser).SupportedActions;
+                return SharedResources.RealFocuser.SupportedActions;
             }
         }
 
@@ -325,7 +325,7 @@ namespace ASCOM.MeldaVo.Focuser1
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealFocuser).Absolute;
+                return SharedResources.RealFocuser.Absolute;
             }
         }
         /// <summary>
@@ -336,7 +336,7 @@ namespace ASCOM.MeldaVo.Focuser1
         {
             // Halt and Move go to the shared hardware, so any client can stop or move the focuser.
             CheckRealDriverExists();
-            (SharedResources.RealFocuser).Halt();
+            SharedResources.RealFocuser.Halt();
         }
         /// <summary>
         /// 
@@ -347,7 +347,7 @@ namespace ASCOM.MeldaVo.Focuser1
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealFocuser).IsMoving;
+                return SharedResources.RealFocuser.IsMoving;
             }
         }
         /// <summary>
@@ -378,7 +378,7 @@ namespace ASCOM.MeldaVo.Focuser1
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealFocuser).MaxIncrement;
+                return SharedResources.RealFocuser.MaxIncrement;
             }
         }
         /// <summary>
@@ -390,7 +390,7 @@ namespace ASCOM.MeldaVo.Focuser1
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealFocuser).MaxStep;
+                return SharedResources.RealFocuser.MaxStep;
             }
         }
         /// <summary>
@@ -401,7 +401,7 @@ namespace ASCOM.MeldaVo.Focuser1
         public void Move(int Position)
         {
             CheckRealDriverExists();
-            (SharedResources.RealFocuser).Move(Position);
+            SharedResources.RealFocuser.Move(Position);
         }
         /// <summary>
         /// 
@@ -412,7 +412,7 @@ namespace ASCOM.MeldaVo.Focuser1
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealFocuser).Position;
+                return SharedResources.RealFocuser.Position;
             }
         }
         /// <summary>
@@ -424,7 +424,7 @@ namespace ASCOM.MeldaVo.Focuser1
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealFocuser).StepSize;
+                return SharedResources.RealFocuser.StepSize;
             }
         }
         /// <summary>
@@ -436,13 +436,13 @@ namespace ASCOM.MeldaVo.Focuser1
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealFocuser).TempComp;
+                return SharedResources.RealFocuser.TempComp;
             }
             // TempComp is shared hardware state; a write by one client changes it for all.
             set
             {
                 CheckRealDriverExists();
-                (SharedResources.RealFocuser).TempComp = value;
+                SharedResources.RealFocuser.TempComp = value;
             }
         }
         /// <summary>
@@ -454,7 +454,7 @@ namespace ASCOM.MeldaVo.Focuser1
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealFocuser).TempCompAvailable;
+                return SharedResources.RealFocuser.TempCompAvailable;
             }
         }
         /// <summary>
@@ -466,7 +466,7 @@ namespace ASCOM.MeldaVo.Focuser1
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealFocuser).Temperature;
+                return SharedResources.RealFocuser.Temperature;
             }
         }
         #endregion     

@@ -126,7 +126,7 @@ namespace ASCOM.MeldaVo.Focuser2
         {
             // Every pass-through ensures the shared driver exists first.
             CheckRealDriverExists();
-            return (SharedResources.RealFocuser2 as DriverAccess.Focuser).Action(actionName, actionParameters);
+            return SharedResources.RealFocuser2.Action(actionName, actionParameters);
         }
 
         /// <summary>
@@ -136,7 +136,7 @@ namespace ASCOM.MeldaVo.Focuser2
         public void CommandBlind(string command, bool raw)
         {
             CheckRealDriverExists();
-            (SharedResources.RealFocuser2 as DriverAccess.Focuser).CommandBlind(command, raw);
+            SharedResources.RealFocuser2.CommandBlind(command, raw);
         }
         /// <summary>
         /// </summary>
@@ -146,7 +146,7 @@ namespace ASCOM.MeldaVo.Focuser2
         public bool CommandBool(string command, bool raw)
         {
             CheckRealDriverExists();
-            return (SharedResources.RealFocuser2 as DriverAccess.Focuser).CommandBool(command, raw);
+            return SharedResources.RealFocuser2.CommandBool(command, raw);
         }
         /// <summary>
         /// </summary>
@@ -156,7 +156,7 @@ namespace ASCOM.MeldaVo.Focuser2
         public string CommandString(string command, bool raw)
         {
             CheckRealDriverExists();
-            return (SharedResources.RealFocuser2 as DriverAccess.Focuser).CommandString(command, raw);
+            return SharedResources.RealFocuser2.CommandString(command, raw);
         }
         /// <summary>
         /// disposes of the real driver if no client is still connected; the uniqueidentifier is removed. 
@@ -177,7 +177,7 @@ namespace ASCOM.MeldaVo.Focuser2
                     // The flag is cleared first, so a failed release still leads to a recheck on
                     // the next call.
                     this.realDriverExists = false;
-                    (SharedResources.RealFocuser2 as DriverAccess.Focuser).Dispose();
+                    SharedResources.RealFocuser2.Dispose();
 
                 }
                 catch { }
@@ -255,7 +255,7 @@ namespace ASCOM.MeldaVo.Focuser2
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealFocuser2 as DriverAccess.Focuser).Description;
+                return SharedResources.RealFocuser2.Description;
             }
         }
         /// <summary>
@@ -267,7 +267,7 @@ namespace ASCOM.MeldaVo.Focuser2
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealFocuser2 as DriverAccess.Focuser).DriverInfo;
+                return SharedResources.RealFocuser2.DriverInfo;
             }
         }
         /// <summary>
@@ -279,7 +279,7 @@ namespace ASCOM.MeldaVo.Focuser2
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealFocuser2 as DriverAccess.Focuser).DriverVersion;
+                return SharedResources.RealFocuser2.DriverVersion;
             }
 
         }
@@ -292,7 +292,7 @@ namespace ASCOM.MeldaVo.Focuser2
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealFocuser2 as DriverAccess.Focuser).InterfaceVersion;
+                return SharedResources.RealFocuser2.InterfaceVersion;
             }
 
         }
@@ -305,7 +305,7 @@ namespace ASCOM.MeldaVo.Focuser2
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealFocuser2 as DriverAccess.Focuser).Name;
+                return SharedResources.RealFocuser2.Name;
             }
         }
         /// <summary>
@@ -317,7 +317,7 @@ namespace ASCOM.MeldaVo.Focuser2
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealFocuser2 as DriverAccess.Focuser).SupportedActions;
+                return SharedResources.RealFocuser2.SupportedActions;
             }
         }
 
@@ -330,7 +330,7 @@ namespace ASCOM.MeldaVo.Focuser2
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealFocuser2).Absolute;
+                return SharedResources.RealFocuser2.Absolute;
             }
         }
         /// <summary>
@@ -341,7 +341,7 @@ namespace ASCOM.MeldaVo.Focuser2
         {
             // Halt and Move go to the shared hardware, so any client can stop or move the focuser.
             CheckRealDriverExists();
-            (SharedResources.RealFocuser2).Halt();
+            SharedResources.RealFocuser2.Halt();
         }
         /// <summary>
         /// 
@@ -352,7 +352,7 @@ namespace ASCOM.MeldaVo.Focuser2
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealFocuser2).IsMoving;
+                return SharedResources.RealFocuser2.IsMoving;
             }
         }
         /// <summary>
@@ -383,7 +383,7 @@ namespace ASCOM.MeldaVo.Focuser2
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealFocuser2).MaxIncrement;
+                return SharedResources.RealFocuser2.MaxIncrement;
             }
         }
         /// <summary>
@@ -395,7 +395,7 @@ namespace ASCOM.MeldaVo.Focuser2
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealFocuser2).MaxStep;
+                return SharedResources.RealFocuser2.MaxStep;
             }
         }
         /// <summary>
@@ -406,7 +406,7 @@ namespace ASCOM.MeldaVo.Focuser2
         public void Move(int Position)
         {
             CheckRealDriverExists();
-            (SharedResources.RealFocuser2).Move(Position);
+            SharedResources.RealFocuser2.Move(Position);
         }
         /// <summary>
         /// 
@@ -417,7 +417,7 @@ namespace ASCOM.MeldaVo.Focuser2
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealFocuser2).Position;
+                return SharedResources.RealFocuser2.Position;
             }
         }
         /// <summary>
@@ -429,7 +429,7 @@ namespace ASCOM.MeldaVo.Focuser2
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealFocuser2).StepSize;
+                return SharedResources.RealFocuser2.StepSize;
             }
         }
         /// <summary>
@@ -441,13 +441,13 @@ namespace ASCOM.MeldaVo.Focuser2
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealFocuser2).TempComp;
+                return SharedResources.RealFocuser2.TempComp;
             }
             // TempComp is shared hardware state; a write by one client changes it for all.
             set
             {
                 CheckRealDriverExists();
-                (SharedResources.RealFocuser2).TempComp = value;
+                SharedResources.RealFocuser2.TempComp = value;
             }
         }
         /// <summary>
@@ -459,7 +459,7 @@ namespace ASCOM.MeldaVo.Focuser2
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealFocuser2).TempCompAvailable;
+                return SharedResources.RealFocuser2.TempCompAvailable;
             }
         }
         /// <summary>
@@ -471,7 +471,7 @@ namespace ASCOM.MeldaVo.Focuser2
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealFocuser2).Temperature;
+                return SharedResources.RealFocuser2.Temperature;
             }
         }
         #endregion     

@@ -127,7 +127,7 @@ namespace ASCOM.MeldaVo.ObservingConditions
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealObservingConditions as DriverAccess.ObservingConditions).SupportedActions;
+                return SharedResources.RealObservingConditions.SupportedActions;
             }
 
         }
@@ -140,7 +140,7 @@ namespace ASCOM.MeldaVo.ObservingConditions
         {
             CheckRealDriverExists();
             
-            return (SharedResources.RealObservingConditions as DriverAccess.ObservingConditions).Action(actionName, actionParameters);
+            return SharedResources.RealObservingConditions.Action(actionName, actionParameters);
         }
 
         /// <summary>
@@ -150,7 +150,7 @@ namespace ASCOM.MeldaVo.ObservingConditions
         public void CommandBlind(string command, bool raw)
         {
             CheckRealDriverExists();
-            (SharedResources.RealObservingConditions as DriverAccess.ObservingConditions).CommandBlind(command, raw);
+            SharedResources.RealObservingConditions.CommandBlind(command, raw);
         }
         /// <summary>
         /// </summary>
@@ -160,7 +160,7 @@ namespace ASCOM.MeldaVo.ObservingConditions
         public bool CommandBool(string command, bool raw)
         {
             CheckRealDriverExists();
-            return (SharedResources.RealObservingConditions as DriverAccess.ObservingConditions).CommandBool(command, raw);
+            return SharedResources.RealObservingConditions.CommandBool(command, raw);
         }
         /// <summary>
         /// </summary>
@@ -170,7 +170,7 @@ namespace ASCOM.MeldaVo.ObservingConditions
         public string CommandString(string command, bool raw)
         {
             CheckRealDriverExists();
-            return (SharedResources.RealObservingConditions as DriverAccess.ObservingConditions).CommandString(command, raw);
+            return SharedResources.RealObservingConditions.CommandString(command, raw);
         }
         /// <summary>
         /// disposes of the real driver if no client is still connected; the uniqueidentifier is removed. 
@@ -192,7 +192,7 @@ namespace ASCOM.MeldaVo.ObservingConditions
                     // The flag is cleared first, so a failed release still makes the next call
                     // here recheck the shared driver.
                     this.realDriverExists = false;
-                    (SharedResources.RealObservingConditions as DriverAccess.ObservingConditions).Dispose();
+                    SharedResources.RealObservingConditions.Dispose();
 
                 }
                 catch { }
@@ -270,7 +270,7 @@ namespace ASCOM.MeldaVo.ObservingConditions
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealObservingConditions as DriverAccess.ObservingConditions).Description;
+                return SharedResources.RealObservingConditions.Description;
             }
         }
         /// <summary>
@@ -282,7 +282,7 @@ namespace ASCOM.MeldaVo.ObservingConditions
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealObservingConditions as DriverAccess.ObservingConditions).DriverInfo;
+                return SharedResources.RealObservingConditions.DriverInfo;
             }
         }
         /// <summary>
@@ -293,7 +293,7 @@ namespace ASCOM.MeldaVo.ObservingConditions
         {
             get {
                 CheckRealDriverExists();
-                return (SharedResources.RealObservingConditions as DriverAccess.ObservingConditions).DriverVersion;
+                return SharedResources.RealObservingConditions.DriverVersion;
             }
             
         }
@@ -306,7 +306,7 @@ namespace ASCOM.MeldaVo.ObservingConditions
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealObservingConditions as DriverAccess.ObservingConditions).InterfaceVersion;
+                return SharedResources.RealObservingConditions.InterfaceVersion;
             }
             
         }
@@ -319,7 +319,7 @@ namespace ASCOM.MeldaVo.ObservingConditions
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealObservingConditions as DriverAccess.ObservingConditions).Name;
+                return SharedResources.RealObservingConditions.Name;
             }
         }
 

@@ -135,7 +135,7 @@ namespace ASCOM.MeldaVo.Rotator1
             // Every pass-through first makes sure the shared driver exists, so any call can be the
             // one that creates it.
             CheckRealDriverExists();
-            return (SharedResources.RealRotator as DriverAccess.Rotator).Action(actionName, actionParameters);
+            return SharedResources.RealRotator.Action(actionName, actionParameters);
         }
 
         /// <summary>
@@ -145,7 +145,7 @@ namespace ASCOM.MeldaVo.Rotator1
         public void CommandBlind(string command, bool raw)
         {
             CheckRealDriverExists();
-            (SharedResources.RealRotator as DriverAccess.Rotator).CommandBlind(command, raw);
+            SharedResources.RealRotator.CommandBlind(command, raw);
         }
         /// <summary>
         /// </summary>
@@ -155,7 +155,7 @@ namespace ASCOM.MeldaVo.Rotator1
         public bool CommandBool(string command, bool raw)
         {
             CheckRealDriverExists();
-            return (SharedResources.RealRotator as DriverAccess.Rotator).CommandBool(command, raw);
+            return SharedResources.RealRotator.CommandBool(command, raw);
         }
         /// <summary>
         /// </summary>
@@ -165,7 +165,7 @@ namespace ASCOM.MeldaVo.Rotator1
         public string CommandString(string command, bool raw)
         {
             CheckRealDriverExists();
-            return (SharedResources.RealRotator as DriverAccess.Rotator).CommandString(command, raw);
+            return SharedResources.RealRotator.CommandString(command, raw);
         }
         /// <summary>
         /// disposes of the real driver if no client is still connected; the uniqueidentifier is removed. 
@@ -185,7 +185,7 @@ namespace ASCOM.MeldaVo.Rotator1
                     // The flag is cleared before the driver is released, so if release fails this
                     // object will check for and rebuild the driver on its next call.
                     this.realDriverExists = false;
-                    (SharedResources.RealRotator as DriverAccess.Rotator).Dispose();
+                    SharedResources.RealRotator.Dispose();
                 
                 } catch { }
                 // Setting this to null lets the next CheckRealDriverExists from any object
@@ -209,7 +209,7 @@ namespace ASCOM.MeldaVo.Rotator1
             // Halt, Move, MoveAbsolute and Sync are sent straight to the shared driver. Any client
             // can move the rotator while other clients are connected.
             CheckRealDriverExists();
-            (SharedResources.RealRotator).Halt();
+            SharedResources.RealRotator.Halt();
         }
 
 
@@ -221,7 +221,7 @@ namespace ASCOM.MeldaVo.Rotator1
         public void Move(float position)
         {
             CheckRealDriverExists();
-            (SharedResources.RealRotator).Move(position);
+            SharedResources.RealRotator.Move(position);
         }
 
         /// <summary>
@@ -232,7 +232,7 @@ namespace ASCOM.MeldaVo.Rotator1
         public void MoveAbsolute(float position)
         {
             CheckRealDriverExists();
-            (SharedResources.RealRotator).MoveAbsolute(position);
+            SharedResources.RealRotator.MoveAbsolute(position);
         }
 
 
@@ -244,7 +244,7 @@ namespace ASCOM.MeldaVo.Rotator1
         public void Sync(float Position)
         {
             CheckRealDriverExists();
-            (SharedResources.RealRotator).Sync(Position);
+            SharedResources.RealRotator.Sync(Position);
         }
 
         #endregion
@@ -258,7 +258,7 @@ namespace ASCOM.MeldaVo.Rotator1
         public void MoveMechanical(float Position)
         {
             CheckRealDriverExists();
-            (SharedResources.RealRotator).MoveMechanical(Position);
+            SharedResources.RealRotator.MoveMechanical(Position);
         }
 
         #endregion
@@ -333,7 +333,7 @@ namespace ASCOM.MeldaVo.Rotator1
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealRotator as DriverAccess.Rotator).Description;
+                return SharedResources.RealRotator.Description;
             }
         }
         /// <summary>
@@ -345,7 +345,7 @@ namespace ASCOM.MeldaVo.Rotator1
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealRotator as DriverAccess.Rotator).DriverInfo;
+                return SharedResources.RealRotator.DriverInfo;
             }
         }
         /// <summary>
@@ -357,7 +357,7 @@ namespace ASCOM.MeldaVo.Rotator1
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealRotator as DriverAccess.Rotator).DriverVersion;
+                return SharedResources.RealRotator.DriverVersion;
             }
 
         }
@@ -370,7 +370,7 @@ namespace ASCOM.MeldaVo.Rotator1
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealRotator as DriverAccess.Rotator).InterfaceVersion;
+                return SharedResources.RealRotator.InterfaceVersion;
             }
 
         }
@@ -383,7 +383,7 @@ namespace ASCOM.MeldaVo.Rotator1
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealRotator as DriverAccess.Rotator).Name;
+                return SharedResources.RealRotator.Name;
             }
         }
         /// <summary>
@@ -395,7 +395,7 @@ namespace ASCOM.MeldaVo.Rotator1
             get
             {
                 CheckRealDriverExists();
-                return (SharedResources.RealRotator as DriverAccess.Rotator).SupportedActions;
+                return SharedResources.RealRotator.SupportedActions;
             }
         }
 
@@ -407,7 +407,7 @@ namespace ASCOM.MeldaVo.Rotator1
         {
             get {
                 CheckRealDriverExists();
-                return (SharedResources.RealRotator).CanReverse;
+                return SharedResources.RealRotator.CanReverse;
             }
         }
         /// <summary>
@@ -418,7 +418,7 @@ namespace ASCOM.MeldaVo.Rotator1
         {
             get {
                 CheckRealDriverExists();
-                return (SharedResources.RealRotator).IsMoving;
+                return SharedResources.RealRotator.IsMoving;
             }
         }
         /// <summary>
@@ -429,7 +429,7 @@ namespace ASCOM.MeldaVo.Rotator1
         {
             get {
                 CheckRealDriverExists();
-                return (SharedResources.RealRotator).Position;
+                return SharedResources.RealRotator.Position;
             }
         }
 
@@ -445,11 +445,11 @@ namespace ASCOM.MeldaVo.Rotator1
             // reads.
             get {
                 CheckRealDriverExists();
-                return (SharedResources.RealRotator).Reverse;
+                return SharedResources.RealRotator.Reverse;
             }
             set {
                 CheckRealDriverExists();
-                (SharedResources.RealRotator).Reverse = value;
+                SharedResources.RealRotator.Reverse = value;
             }
         }
         /// <summary>
@@ -460,7 +460,7 @@ namespace ASCOM.MeldaVo.Rotator1
         {
             get {
                 CheckRealDriverExists();
-                return (SharedResources.RealRotator).StepSize;
+                return SharedResources.RealRotator.StepSize;
             }
         }
         /// <summary>
@@ -471,7 +471,7 @@ namespace ASCOM.MeldaVo.Rotator1
         {
             get {
                 CheckRealDriverExists();
-                return (SharedResources.RealRotator).TargetPosition;
+                return SharedResources.RealRotator.TargetPosition;
             }
         }
 
@@ -485,7 +485,7 @@ namespace ASCOM.MeldaVo.Rotator1
         {
             get {
                 CheckRealDriverExists();
-                return (SharedResources.RealRotator).MechanicalPosition;
+                return SharedResources.RealRotator.MechanicalPosition;
             }
         }
 
