@@ -110,15 +110,13 @@ namespace ASCOM.MeldaVo
         public bool CommandBool(string command, bool raw)
         {
             CheckRealDriverExists();
-            bool b = SharedResources.RealFocuser.CommandBool(command, raw);
-            return b;
+            return SharedResources.RealFocuser.CommandBool(command, raw);
         }
 
         public string CommandString(string command, bool raw)
         {
             CheckRealDriverExists();
-            string s = SharedResources.RealFocuser.CommandString(command, raw);
-            return s;
+            return SharedResources.RealFocuser.CommandString(command, raw);
         }
 
         /// <summary>
@@ -195,8 +193,7 @@ namespace ASCOM.MeldaVo
             get
             {
                 CheckRealDriverExists();
-                short i = SharedResources.RealFocuser.InterfaceVersion;
-                return i;
+                return SharedResources.RealFocuser.InterfaceVersion;
             }
         }
 

@@ -72,11 +72,10 @@ namespace ASCOM.MeldaVo
             // calling thread.
             if (ff.Count >= 1)
             {
-                SetupDialogShower setupdlg = new SetupDialogShower(mydlg.ShowDialog);
                 // Runs ShowDialog on the thread that owns the first open form, so the dialog is
                 // created on the UI thread that already exists; the boxed DialogResult that Invoke
                 // returns is unboxed here.
-                my_result = (System.Windows.Forms.DialogResult)ff[0].Invoke(setupdlg);
+                my_result = (System.Windows.Forms.DialogResult)ff[0].Invoke(new SetupDialogShower(mydlg.ShowDialog));
             }
             else
             {

@@ -18,7 +18,7 @@ namespace ASCOM.MeldaVo
         internal MyTrackingRates()
         {
             // Holds one element with the default DriveRates value.
-            trackingRates = new DriveRates[1]; ;
+            trackingRates = new DriveRates[1];
         }
 
         internal MyTrackingRates(ITrackingRates TR)

@@ -378,8 +378,7 @@ namespace ASCOM.MeldaVo
             get
             {
                 CheckRealDriverExists();
-                short ifv = SharedResources.RealTelescope.InterfaceVersion;
-                return ifv;
+                return SharedResources.RealTelescope.InterfaceVersion;
             }
         }
 

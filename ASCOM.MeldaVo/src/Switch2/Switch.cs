@@ -91,8 +91,7 @@ namespace ASCOM.MeldaVo.Switch2
             // forms open it runs on the calling thread.
             if (collection.Count >= 1)
             {
-                Form main = collection[0];
-                result = (DialogResult)main.Invoke(new SetupDialogShower(selector.ShowDialog));
+                result = (DialogResult)collection[0].Invoke(new SetupDialogShower(selector.ShowDialog));
             }
 
             else

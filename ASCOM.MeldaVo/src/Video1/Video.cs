@@ -92,8 +92,7 @@ namespace ASCOM.MeldaVo.Video1
             // calling thread.
             if (collection.Count >= 1)
             {
-                Form main = collection[0];
-                result = (DialogResult)main.Invoke(new SetupDialogShower(selector.ShowDialog));
+                result = (DialogResult)collection[0].Invoke(new SetupDialogShower(selector.ShowDialog));
             }
 
             else
