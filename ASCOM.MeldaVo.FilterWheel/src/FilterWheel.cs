@@ -74,24 +74,24 @@ namespace ASCOM.MeldaVo
             // only ShowDialog is redirected.
             DriverPicker.Form1 setup = new DriverPicker.Form1();
             FormCollection fc = Application.OpenForms;
-            DialogResult dor = DialogResult.None;
+            DialogResult result = DialogResult.None;
             if (fc.Count >= 1)
             {
                 // Callers from COM can arrive on a thread other than the one that owns the open
                 // forms, so the dialog is marshalled onto the first open form's thread through
                 // Invoke. Showing a modal form from the wrong thread can hang or throw.
-                dor = (DialogResult)fc[0].Invoke(new SetupDialogShower(setup.ShowDialog));
+                result = (DialogResult)fc[0].Invoke(new SetupDialogShower(setup.ShowDialog));
             }
             else
             {
                 // With no open forms there is no UI thread to marshal to, so the dialog runs
                 // modally on the calling thread.
-                dor = setup.ShowDialog();
+                result = setup.ShowDialog();
             }
             setup.Dispose();
 
             //The user selected OK
-            if (dor == DialogResult.OK)
+            if (result == DialogResult.OK)
             {
                 // On OK this only builds a Profile with the device type set, and nothing is read
                 // or written here. The selected ProgID reaches SharedResources through code in the

@@ -34,16 +34,16 @@ namespace ASCOM.MeldaVo
         {
             if (!realDriverExists || SharedResources.RealFocuser == null)
             {
-                string p = ASCOM.MeldaVo.SharedResources.ProgIdFocuser;
+                string progId = ASCOM.MeldaVo.SharedResources.ProgIdFocuser;
                 // An empty ProgID means no driver has been picked in the setup dialog, so every
                 // forwarded member throws until one is chosen.
-                if (p == "") {
+                if (progId == "") {
 
                     throw new System.ApplicationException("No Focuser driver has been selected yet.");
                 }
 
                 if (SharedResources.RealFocuser == null)
-                    SharedResources.RealFocuser = new ASCOM.DriverAccess.Focuser(p);
+                    SharedResources.RealFocuser = new ASCOM.DriverAccess.Focuser(progId);
                 realDriverExists = true;
             }
         }

@@ -33,18 +33,18 @@ namespace ASCOM.MeldaVo
         {
             if (!realDriverExists || SharedResources.RealRotator2 == null)
             {
-                String currentFocuserProgId;
-                currentFocuserProgId = SharedResources.ProgIdRotator2;
+                String currentRotatorProgId;
+                currentRotatorProgId = SharedResources.ProgIdRotator2;
                 // An empty ProgID means nothing has been picked in the setup dialog; every
                 // forwarded member then throws instead of creating a rotator.
-                if (currentFocuserProgId == "")
+                if (currentRotatorProgId == "")
                 {
                     throw new ApplicationException("No rotator driver has been selected yet.");
                 }
                 // The rotator is created from the ProgID as it stands now; choosing another driver
                 // later does not replace an object already created through this instance.
                 if (SharedResources.RealRotator2 == null)
-                    SharedResources.RealRotator2 = new ASCOM.DriverAccess.Rotator(currentFocuserProgId);
+                    SharedResources.RealRotator2 = new ASCOM.DriverAccess.Rotator(currentRotatorProgId);
                 // Set only after construction succeeds, so a failed creation is retried on the
                 // next call.
                 realDriverExists = true;
@@ -75,7 +75,7 @@ namespace ASCOM.MeldaVo
         /// </summary>
         public void SetupDialog()
         {
-            DriverPicker.Form1 FormMain = new DriverPicker.Form1();
+            DriverPicker.Form1 picker = new DriverPicker.Form1();
             // The following code is to bypass the COM issue on 64-bit versions of Windows by
             // forcing the display of the setup dialog on an STA thread instead of an MTA thread
             FormCollection FC = Application.OpenForms;
@@ -88,14 +88,14 @@ namespace ASCOM.MeldaVo
                 // first form on the Application's open forms collection as the target object; then 
                 // finally call the delegate instance. This delegate call blocks the calling thread
                 // until the Setup Dialog call returns.
-                result = (DialogResult)FC[0].Invoke(new SetupDialogShower(FormMain.ShowDialog));
+                result = (DialogResult)FC[0].Invoke(new SetupDialogShower(picker.ShowDialog));
             }
             else
             {
                 // There are no open forms, so create one to make the required call
-                result = FormMain.ShowDialog();
+                result = picker.ShowDialog();
             }
-            FormMain.Dispose();
+            picker.Dispose();
             // Set the profile device type if the OK button had been pressed
             if (result == System.Windows.Forms.DialogResult.OK)
             {

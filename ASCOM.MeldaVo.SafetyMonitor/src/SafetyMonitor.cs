@@ -66,29 +66,29 @@ namespace ASCOM.MeldaVo
         public void SetupDialog()
         {
             DriverPicker.Form1 mydlg = new DriverPicker.Form1();
-            System.Windows.Forms.FormCollection ff = System.Windows.Forms.Application.OpenForms;
-            System.Windows.Forms.DialogResult my_result = System.Windows.Forms.DialogResult.None;
+            System.Windows.Forms.FormCollection fc = System.Windows.Forms.Application.OpenForms;
+            System.Windows.Forms.DialogResult result = System.Windows.Forms.DialogResult.None;
             // With no open forms there is no UI thread to marshal to, so the dialog runs on the
             // calling thread.
-            if (ff.Count >= 1)
+            if (fc.Count >= 1)
             {
                 // Runs ShowDialog on the thread that owns the first open form, so the dialog is
                 // created on the UI thread that already exists; the boxed DialogResult that Invoke
                 // returns is unboxed here.
-                my_result = (System.Windows.Forms.DialogResult)ff[0].Invoke(new SetupDialogShower(mydlg.ShowDialog));
+                result = (System.Windows.Forms.DialogResult)fc[0].Invoke(new SetupDialogShower(mydlg.ShowDialog));
             }
             else
             {
-                my_result = mydlg.ShowDialog();
+                result = mydlg.ShowDialog();
             }
             mydlg.Dispose();
             // Nothing is stored on OK: the profile is created and its DeviceType set, and no value
             // is written.
-            if (my_result == System.Windows.Forms.DialogResult.OK)
+            if (result == System.Windows.Forms.DialogResult.OK)
             {
-                ASCOM.Utilities.Profile setProgIDProfile = new ASCOM.Utilities.Profile();
-                setProgIDProfile.DeviceType = "SafetyMonitor";
-                setProgIDProfile.Dispose();
+                ASCOM.Utilities.Profile profile = new ASCOM.Utilities.Profile();
+                profile.DeviceType = "SafetyMonitor";
+                profile.Dispose();
             }
         }
 

@@ -70,9 +70,9 @@ namespace ASCOM.MeldaVo
             // the first member call.
             Jalrobex.EventLogger.LogInfo("Creating video object");
             
-            Utilities.Profile reg = new Utilities.Profile();
-            reg.DeviceType = "Video";
-            reg.Dispose();
+            Utilities.Profile profile = new Utilities.Profile();
+            profile.DeviceType = "Video";
+            profile.Dispose();
         }
         //
         // Public access to shared resources
@@ -85,23 +85,23 @@ namespace ASCOM.MeldaVo
         /// </summary>
         public void SetupDialog()
         {
-            DriverPicker.Form1 P1 = new DriverPicker.Form1();
+            DriverPicker.Form1 picker = new DriverPicker.Form1();
             FormCollection FC = Application.OpenForms;
-            DialogResult Result = DialogResult.None;
+            DialogResult result = DialogResult.None;
 
             // FC[0] is simply the first open form. Any open form will do, because it only supplies
             // a thread to invoke on.
             if (FC.Count >= 1)
-                Result = (DialogResult)FC[0].Invoke(new SetupDialogShower(P1.ShowDialog));
+                result = (DialogResult)FC[0].Invoke(new SetupDialogShower(picker.ShowDialog));
             else
-                Result = P1.ShowDialog();
-            P1.Dispose();
+                result = picker.ShowDialog();
+            picker.Dispose();
 
-            if (Result == DialogResult.OK)
+            if (result == DialogResult.OK)
             {
-                Utilities.Profile reg = new Utilities.Profile();
-                reg.DeviceType = "Video";
-                reg.Dispose();
+                Utilities.Profile profile = new Utilities.Profile();
+                profile.DeviceType = "Video";
+                profile.Dispose();
             }
         }
         /// <summary>

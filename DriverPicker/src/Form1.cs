@@ -283,13 +283,12 @@ namespace DriverPicker
                 this.Enabled = false;
                 this.Hide();
                 // The current stored ProgID, or "None Selected" when nothing is stored, is passed
-                // as the chooser's starting selection. The returned string is the chosen ProgID
-                // whatever the device type, despite the variable's name.
-                string cameraID = Focuser.Choose(ProgIdFocuser);
+                // as the chooser's starting selection. The returned string is the chosen ProgID.
+                string driverID = Focuser.Choose(ProgIdFocuser);
                 // Null or empty means no selection was made, and the stored value is left as it
                 // was. This handler has no finally, so each early return must re-enable and
                 // re-show the form itself.
-                if ((cameraID == null) || (cameraID == ""))
+                if ((driverID == null) || (driverID == ""))
                 {
                     this.Enabled = true;
                     this.Show();
@@ -299,7 +298,7 @@ namespace DriverPicker
                 // This rejects the hub itself. Every ID in the Identifiers region contains this
                 // substring, and the instance-2 IDs only add " 2" after it, so one test rejects
                 // either hub instance. The match is ordinal and case-sensitive.
-                if (cameraID.Contains("ASCOM.MeldaVo"))
+                if (driverID.Contains("ASCOM.MeldaVo"))
                 {
                     MessageBox.Show("You cannot select the MeldaVo Server here. Select the actual driver that you want the MeldaVo Server to use.", "Unacceptable Choice");
                     this.Enabled = true;
@@ -314,8 +313,8 @@ namespace DriverPicker
                 this.Show();
                 // The setter writes to the profile at once. There is no separate save step, so
                 // every accepted choice is already stored when the form closes.
-                ProgIdFocuser = cameraID;
-                FocuserInfo.Text = cameraID;
+                ProgIdFocuser = driverID;
+                FocuserInfo.Text = driverID;
 
             }
             catch (Exception ee)
@@ -361,15 +360,15 @@ namespace DriverPicker
             {
                 this.Enabled = false;
                 this.Hide();
-                string cameraID = FilterWheel.Choose(ProgIdFilterWheel);
-                if ((cameraID == null) || (cameraID == ""))
+                string driverID = FilterWheel.Choose(ProgIdFilterWheel);
+                if ((driverID == null) || (driverID == ""))
                 {
                     this.Enabled = true;
                     this.Show();
                     return;
                 }
 
-                if (cameraID.Contains("ASCOM.MeldaVo"))
+                if (driverID.Contains("ASCOM.MeldaVo"))
                 {
                     MessageBox.Show("You cannot select the MeldaVo Server here. Select the actual driver that you want the MeldaVo Server to use.", "Unacceptable Choice");
                     this.Enabled = true;
@@ -380,8 +379,8 @@ namespace DriverPicker
                 
                 this.Enabled = true;
                 this.Show();
-                ProgIdFilterWheel = cameraID;
-                FilterWheelInfo.Text = cameraID;
+                ProgIdFilterWheel = driverID;
+                FilterWheelInfo.Text = driverID;
 
 
             }
@@ -418,15 +417,15 @@ namespace DriverPicker
             {
                 this.Enabled = false;
                 this.Hide();
-                string cameraID = Camera.Choose(ProgIdCamera);
-                if ((cameraID == null) || (cameraID == ""))
+                string driverID = Camera.Choose(ProgIdCamera);
+                if ((driverID == null) || (driverID == ""))
                 {
                     this.Enabled = true;
                     this.Show();
                     return;
                 }
 
-                if (cameraID.Contains("ASCOM.MeldaVo"))
+                if (driverID.Contains("ASCOM.MeldaVo"))
                 {
                     MessageBox.Show("You cannot select the MeldaVo Server here. Select the actual driver that you want the MeldaVo Server to use.", "Unacceptable Choice");
                     this.Enabled = true;
@@ -437,8 +436,8 @@ namespace DriverPicker
                 
                 this.Enabled = true;
                 this.Show();
-                ProgIdCamera = cameraID;
-                CameraInfo.Text = cameraID;
+                ProgIdCamera = driverID;
+                CameraInfo.Text = driverID;
 
             }
             catch (Exception ee)
@@ -474,15 +473,15 @@ namespace DriverPicker
             {
                 this.Enabled = false;
                 this.Hide();
-                string cameraID = Telescope.Choose(ProgIdTelescope);
-                if ((cameraID == null) || (cameraID == ""))
+                string driverID = Telescope.Choose(ProgIdTelescope);
+                if ((driverID == null) || (driverID == ""))
                 {
                     this.Enabled = true;
                     this.Show();
                     return;
                 }
 
-                if (cameraID.Contains("ASCOM.MeldaVo"))
+                if (driverID.Contains("ASCOM.MeldaVo"))
                 {
                     MessageBox.Show("You cannot select the MeldaVo Server here. Select the actual driver that you want the MeldaVo Server to use.", "Unacceptable Choice");
                     this.Enabled = true;
@@ -493,8 +492,8 @@ namespace DriverPicker
 
                 this.Enabled = true;
                 this.Show();
-                ProgIdTelescope = cameraID;
-                TelescopeInfo.Text = cameraID;
+                ProgIdTelescope = driverID;
+                TelescopeInfo.Text = driverID;
 
             }
             catch (Exception ee)
@@ -531,15 +530,15 @@ namespace DriverPicker
             {
                 this.Enabled = false;
                 this.Hide();
-                string cameraID = Rotator.Choose(ProgIdRotator);
-                if ((cameraID == null) || (cameraID == ""))
+                string driverID = Rotator.Choose(ProgIdRotator);
+                if ((driverID == null) || (driverID == ""))
                 {
                     this.Enabled = true;
                     this.Show();
                     return;
                 }
 
-                if (cameraID.Contains("ASCOM.MeldaVo"))
+                if (driverID.Contains("ASCOM.MeldaVo"))
                 {
                     MessageBox.Show("You cannot select the MeldaVo Server here. Select the actual driver that you want the MeldaVo Server to use.", "Unacceptable Choice");
                     this.Enabled = true;
@@ -550,8 +549,8 @@ namespace DriverPicker
 
                 this.Enabled = true;
                 this.Show();
-                ProgIdRotator = cameraID;
-                RotatorInfo.Text = cameraID;
+                ProgIdRotator = driverID;
+                RotatorInfo.Text = driverID;
 
             }
             catch (Exception ee)
@@ -587,15 +586,15 @@ namespace DriverPicker
             this.Hide();
             // The result is stored under the Switch device type for instance 1. The flow is the
             // same as the other Choose handlers: cancel, self-check, then write.
-            string cameraID = Switch.Choose(ProgIdSwitch); 
-            if ((cameraID == null) || (cameraID == ""))
+            string driverID = Switch.Choose(ProgIdSwitch); 
+            if ((driverID == null) || (driverID == ""))
             {
                 this.Enabled = true;
                 this.Show();
                 return;
             }
 
-            if (cameraID.Contains("ASCOM.MeldaVo"))
+            if (driverID.Contains("ASCOM.MeldaVo"))
             {
                 MessageBox.Show("You cannot select the MeldaVo Server here. Select the actual driver that you want the MeldaVo Server to use.", "Unacceptable Choice");
                 this.Enabled = true;
@@ -606,8 +605,8 @@ namespace DriverPicker
             
             this.Enabled = true;
             this.Show();
-            ProgIdSwitch = cameraID;
-            SwitchInfo.Text = cameraID;
+            ProgIdSwitch = driverID;
+            SwitchInfo.Text = driverID;
         }
 
         private void SwitchSetup_Click(object sender, EventArgs e)
@@ -635,8 +634,8 @@ namespace DriverPicker
             this.Enabled = false;
             this.Hide();
             // Dome exists only for instance 1. Its value is kept under AADS_DOME_ID.
-            string cameraID = Dome.Choose(ProgIdDome); 
-            if ((cameraID == null) || (cameraID == ""))
+            string driverID = Dome.Choose(ProgIdDome); 
+            if ((driverID == null) || (driverID == ""))
             {
                 this.Enabled = true;
                 this.Show();
@@ -644,7 +643,7 @@ namespace DriverPicker
             }
 
 
-            if (cameraID.Contains("ASCOM.MeldaVo"))
+            if (driverID.Contains("ASCOM.MeldaVo"))
             {
                 MessageBox.Show("You cannot select the Jalrobex ASCOM Server here. Select the actual driver that you want the Jalrobex ASCOM Server to use.", "Unacceptable Choice");
                 this.Enabled = true;
@@ -655,8 +654,8 @@ namespace DriverPicker
             
             this.Enabled = true;
             this.Show();
-            ProgIdDome = cameraID;
-            DomeInfo.Text = cameraID;
+            ProgIdDome = driverID;
+            DomeInfo.Text = driverID;
         }
 
         private void DomeSetup_Click(object sender, EventArgs e)
@@ -683,15 +682,15 @@ namespace DriverPicker
         {
             this.Enabled = false;
             this.Hide();
-            string cameraID = Video.Choose(ProgIdVideo);
-            if ((cameraID == null) || (cameraID == ""))
+            string driverID = Video.Choose(ProgIdVideo);
+            if ((driverID == null) || (driverID == ""))
             {
                 this.Enabled = true;
                 this.Show();
                 return;
             }
 
-            if (cameraID.Contains("ASCOM.MeldaVo"))
+            if (driverID.Contains("ASCOM.MeldaVo"))
             {
                 MessageBox.Show("You cannot select the Jalrobex ASCOM Server here. Select the actual driver that you want the Jalrobex ASCOM Server to use.", "Unacceptable Choice");
                 this.Enabled = true;
@@ -702,8 +701,8 @@ namespace DriverPicker
             
             this.Enabled = true;
             this.Show();
-            ProgIdVideo = cameraID;
-            VideoInfo.Text = cameraID;
+            ProgIdVideo = driverID;
+            VideoInfo.Text = driverID;
         }
 
         private void VideoSetup_Click(object sender, EventArgs e)
@@ -730,15 +729,15 @@ namespace DriverPicker
         {
             this.Enabled = false;
             this.Hide();
-            string cameraID = SafetyMonitor.Choose(ProgIdSafetyMonitor); 
-            if ((cameraID == null) || (cameraID == ""))
+            string driverID = SafetyMonitor.Choose(ProgIdSafetyMonitor); 
+            if ((driverID == null) || (driverID == ""))
             {
                 this.Enabled = true;
                 this.Show();
                 return;
             }
 
-            if (cameraID.Contains("ASCOM.MeldaVo"))
+            if (driverID.Contains("ASCOM.MeldaVo"))
             {
                 MessageBox.Show("You cannot select the Jalrobex ASCOM Server here. Select the actual driver that you want the Jalrobex ASCOM Server to use.", "Unacceptable Choice");
                 this.Enabled = true;
@@ -749,8 +748,8 @@ namespace DriverPicker
 
             this.Enabled = true;
             this.Show();
-            ProgIdSafetyMonitor = cameraID;
-            SafetyInfo.Text = cameraID;
+            ProgIdSafetyMonitor = driverID;
+            SafetyInfo.Text = driverID;
         }
 
         private void SafetySetup_Click(object sender, EventArgs e)
@@ -779,15 +778,15 @@ namespace DriverPicker
             this.Hide();
             // Observing Conditions exists only for instance 1. Its value is kept under
             // AADS_OBSCON_ID.
-            string cameraID = ObservingConditions.Choose(ProgIdObservingConditions); 
-            if ((cameraID == null) || (cameraID == ""))
+            string driverID = ObservingConditions.Choose(ProgIdObservingConditions); 
+            if ((driverID == null) || (driverID == ""))
             {
                 this.Enabled = true;
                 this.Show();
                 return;
             }
 
-            if (cameraID.Contains("ASCOM.MeldaVo"))
+            if (driverID.Contains("ASCOM.MeldaVo"))
             {
                 MessageBox.Show("You cannot select the Jalrobex ASCOM Server here. Select the actual driver that you want the Jalrobex ASCOM Server to use.", "Unacceptable Choice");
                 this.Enabled = true;
@@ -798,8 +797,8 @@ namespace DriverPicker
 
             this.Enabled = true;
             this.Show();
-            ProgIdObservingConditions = cameraID;
-            ObsInfo.Text = cameraID;
+            ProgIdObservingConditions = driverID;
+            ObsInfo.Text = driverID;
         }
 
         private void ObsSetup_Click(object sender, EventArgs e)
@@ -830,15 +829,15 @@ namespace DriverPicker
                 this.Hide();
                 // This reads and writes the instance-2 entry. The substring test below rejects
                 // both hub instances.
-                string cameraID = Camera.Choose(ProgIdCamera2);
-                if ((cameraID == null) || (cameraID == ""))
+                string driverID = Camera.Choose(ProgIdCamera2);
+                if ((driverID == null) || (driverID == ""))
                 {
                     this.Enabled = true;
                     this.Show();
                     return;
                 }
 
-                if (cameraID.Contains("ASCOM.MeldaVo"))
+                if (driverID.Contains("ASCOM.MeldaVo"))
                 {
                     MessageBox.Show("You cannot select the MeldaVo Server here. Select the actual driver that you want the MeldaVo Server to use.", "Unacceptable Choice");
                     this.Enabled = true;
@@ -849,8 +848,8 @@ namespace DriverPicker
 
                 this.Enabled = true;
                 this.Show();
-                ProgIdCamera2 = cameraID;
-                CameraInfo2.Text = cameraID;
+                ProgIdCamera2 = driverID;
+                CameraInfo2.Text = driverID;
 
             }
             catch (Exception ee)
@@ -885,15 +884,15 @@ namespace DriverPicker
             {
                 this.Enabled = false;
                 this.Hide();
-                string cameraID = Focuser.Choose(ProgIdFocuser2);
-                if ((cameraID == null) || (cameraID == ""))
+                string driverID = Focuser.Choose(ProgIdFocuser2);
+                if ((driverID == null) || (driverID == ""))
                 {
                     this.Enabled = true;
                     this.Show();
                     return;
                 }
 
-                if (cameraID.Contains("ASCOM.MeldaVo"))
+                if (driverID.Contains("ASCOM.MeldaVo"))
                 {
                     MessageBox.Show("You cannot select the MeldaVo Server here. Select the actual driver that you want the MeldaVo Server to use.", "Unacceptable Choice");
                     this.Enabled = true;
@@ -904,8 +903,8 @@ namespace DriverPicker
 
                 this.Enabled = true;
                 this.Show();
-                ProgIdFocuser2 = cameraID;
-                FocuserInfo2.Text = cameraID;
+                ProgIdFocuser2 = driverID;
+                FocuserInfo2.Text = driverID;
 
             }
             catch (Exception ee)
@@ -947,15 +946,15 @@ namespace DriverPicker
             {
                 this.Enabled = false;
                 this.Hide();
-                string cameraID = FilterWheel.Choose(ProgIdFilterWheel2);
-                if ((cameraID == null) || (cameraID == ""))
+                string driverID = FilterWheel.Choose(ProgIdFilterWheel2);
+                if ((driverID == null) || (driverID == ""))
                 {
                     this.Enabled = true;
                     this.Show();
                     return;
                 }
 
-                if (cameraID.Contains("ASCOM.MeldaVo"))
+                if (driverID.Contains("ASCOM.MeldaVo"))
                 {
                     MessageBox.Show("You cannot select the MeldaVo Server here. Select the actual driver that you want the MeldaVo Server to use.", "Unacceptable Choice");
                     this.Enabled = true;
@@ -966,8 +965,8 @@ namespace DriverPicker
 
                 this.Enabled = true;
                 this.Show();
-                ProgIdFilterWheel2 = cameraID;
-                FilterWheelInfo2.Text = cameraID;
+                ProgIdFilterWheel2 = driverID;
+                FilterWheelInfo2.Text = driverID;
 
 
             }
@@ -1004,15 +1003,15 @@ namespace DriverPicker
             {
                 this.Enabled = false;
                 this.Hide();
-                string cameraID = Rotator.Choose(ProgIdRotator2);
-                if ((cameraID == null) || (cameraID == ""))
+                string driverID = Rotator.Choose(ProgIdRotator2);
+                if ((driverID == null) || (driverID == ""))
                 {
                     this.Enabled = true;
                     this.Show();
                     return;
                 }
 
-                if (cameraID.Contains("ASCOM.MeldaVo"))
+                if (driverID.Contains("ASCOM.MeldaVo"))
                 {
                     MessageBox.Show("You cannot select the MeldaVo Server here. Select the actual driver that you want the MeldaVo Server to use.", "Unacceptable Choice");
                     this.Enabled = true;
@@ -1023,8 +1022,8 @@ namespace DriverPicker
 
                 this.Enabled = true;
                 this.Show();
-                ProgIdRotator2 = cameraID;
-                RotatorInfo2.Text = cameraID;
+                ProgIdRotator2 = driverID;
+                RotatorInfo2.Text = driverID;
 
             }
             catch (Exception ee)
@@ -1058,15 +1057,15 @@ namespace DriverPicker
         {
             this.Enabled = false;
             this.Hide();
-            string cameraID = Switch.Choose(ProgIdSwitch2);
-            if ((cameraID == null) || (cameraID == ""))
+            string driverID = Switch.Choose(ProgIdSwitch2);
+            if ((driverID == null) || (driverID == ""))
             {
                 this.Enabled = true;
                 this.Show();
                 return;
             }
 
-            if (cameraID.Contains("ASCOM.MeldaVo"))
+            if (driverID.Contains("ASCOM.MeldaVo"))
             {
                 MessageBox.Show("You cannot select the MeldaVo Server here. Select the actual driver that you want the MeldaVo Server to use.", "Unacceptable Choice");
                 this.Enabled = true;
@@ -1077,8 +1076,8 @@ namespace DriverPicker
 
             this.Enabled = true;
             this.Show();
-            ProgIdSwitch2 = cameraID;
-            SwitchInfo2.Text = cameraID;
+            ProgIdSwitch2 = driverID;
+            SwitchInfo2.Text = driverID;
         }
 
         private void SwitchSetup2_Click(object sender, EventArgs e)
@@ -1105,15 +1104,15 @@ namespace DriverPicker
         {
             this.Enabled = false;
             this.Hide();
-            string cameraID = Video.Choose(ProgIdVideo2);
-            if ((cameraID == null) || (cameraID == ""))
+            string driverID = Video.Choose(ProgIdVideo2);
+            if ((driverID == null) || (driverID == ""))
             {
                 this.Enabled = true;
                 this.Show();
                 return;
             }
 
-            if (cameraID.Contains("ASCOM.MeldaVo"))
+            if (driverID.Contains("ASCOM.MeldaVo"))
             {
                 MessageBox.Show("You cannot select the Jalrobex ASCOM Server here. Select the actual driver that you want the Jalrobex ASCOM Server to use.", "Unacceptable Choice");
                 this.Enabled = true;
@@ -1124,8 +1123,8 @@ namespace DriverPicker
 
             this.Enabled = true;
             this.Show();
-            ProgIdVideo2 = cameraID;
-            VideoInfo2.Text = cameraID;
+            ProgIdVideo2 = driverID;
+            VideoInfo2.Text = driverID;
         }
 
         private void VideoSetup2_Click(object sender, EventArgs e)
@@ -1152,15 +1151,15 @@ namespace DriverPicker
         {
             this.Enabled = false;
             this.Hide();
-            string cameraID = SafetyMonitor.Choose(ProgIdSafetyMonitor2);
-            if ((cameraID == null) || (cameraID == ""))
+            string driverID = SafetyMonitor.Choose(ProgIdSafetyMonitor2);
+            if ((driverID == null) || (driverID == ""))
             {
                 this.Enabled = true;
                 this.Show();
                 return;
             }
 
-            if (cameraID.Contains("ASCOM.MeldaVo"))
+            if (driverID.Contains("ASCOM.MeldaVo"))
             {
                 MessageBox.Show("You cannot select the Jalrobex ASCOM Server here. Select the actual driver that you want the Jalrobex ASCOM Server to use.", "Unacceptable Choice");
                 this.Enabled = true;
@@ -1171,8 +1170,8 @@ namespace DriverPicker
 
             this.Enabled = true;
             this.Show();
-            ProgIdSafetyMonitor2 = cameraID;
-            SafetyMonitorInfo2.Text = cameraID;
+            ProgIdSafetyMonitor2 = driverID;
+            SafetyMonitorInfo2.Text = driverID;
         }
 
         private void SafetyMonitorSetup2_Click(object sender, EventArgs e)

@@ -63,23 +63,23 @@ namespace ASCOM.MeldaVo.Camera1
             // another form's thread through Invoke.
             DriverPicker.Form1 DriverPickerForm1 = new DriverPicker.Form1();
             FormCollection FormsOpen = Application.OpenForms;
-            DialogResult DialogReault = DialogResult.None;
+            DialogResult dialogResult = DialogResult.None;
             // ShowDialog is marshalled onto the thread of the first open form so the modal dialog
             // runs on the thread that owns the existing UI message loop. Calling it from the COM
             // thread while other forms are open could put it on a thread with no message pump.
             if (FormsOpen.Count >= 1)
                 // If there are already Forms open in the application, show the dialog on the thread that owns them
-                DialogReault = (DialogResult)FormsOpen[0].Invoke((SetupDialogShower)delegate
+                dialogResult = (DialogResult)FormsOpen[0].Invoke((SetupDialogShower)delegate
                 {
                     return DriverPickerForm1.ShowDialog();
                 });
             else
                 // No other Form is open, so show the dialog directly
-                DialogReault = DriverPickerForm1.ShowDialog();
+                dialogResult = DriverPickerForm1.ShowDialog();
             DriverPickerForm1.Dispose();
             // Only an OK result goes on to the profile step; Cancel or closing the window leaves
             // the profile untouched.
-            if (DialogReault == DialogResult.OK)
+            if (dialogResult == DialogResult.OK)
             {
                 ASCOM.Utilities.Profile profile = new ASCOM.Utilities.Profile();
                 profile.DeviceType = "Focuser";

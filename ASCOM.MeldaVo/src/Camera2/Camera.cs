@@ -46,18 +46,18 @@ namespace ASCOM.MeldaVo.Camera2
         {
             DriverPicker.Form1 DriverPickerForm1 = new DriverPicker.Form1();
             FormCollection FormsOpen = Application.OpenForms;
-            DialogResult DialogReault = DialogResult.None;
+            DialogResult dialogResult = DialogResult.None;
             if (FormsOpen.Count >= 1)
                 // If there are already Forms open in the application, show the dialog on the thread that owns them
-                DialogReault = (DialogResult)FormsOpen[0].Invoke((SetupDialogShower)delegate
+                dialogResult = (DialogResult)FormsOpen[0].Invoke((SetupDialogShower)delegate
                 {
                     return DriverPickerForm1.ShowDialog();
                 });
             else
                 // No other Form is open, so show the dialog directly
-                DialogReault = DriverPickerForm1.ShowDialog();
+                dialogResult = DriverPickerForm1.ShowDialog();
             DriverPickerForm1.Dispose();
-            if (DialogReault == DialogResult.OK)
+            if (dialogResult == DialogResult.OK)
             {
                 ASCOM.Utilities.Profile profile = new ASCOM.Utilities.Profile();
                 profile.DeviceType = "Camera";

@@ -67,7 +67,7 @@ namespace ASCOM.MeldaVo.Dome
         public void SetupDialog()
         {
 
-            DriverPicker.Form1 drivers = new DriverPicker.Form1();
+            DriverPicker.Form1 driverDialog = new DriverPicker.Form1();
 
             FormCollection formCol = Application.OpenForms;
             DialogResult showResult = DialogResult.None;
@@ -76,10 +76,10 @@ namespace ASCOM.MeldaVo.Dome
             // thread with Invoke, because the COM call may arrive on a different thread. With no
             // form open, it is shown directly on the calling thread.
             if (formCol.Count >= 1)
-                showResult = (DialogResult)formCol[0].Invoke(new SetupDialogShower(drivers.ShowDialog));
+                showResult = (DialogResult)formCol[0].Invoke(new SetupDialogShower(driverDialog.ShowDialog));
             else
-                showResult = drivers.ShowDialog();
-            drivers.Dispose();
+                showResult = driverDialog.ShowDialog();
+            driverDialog.Dispose();
 
             // Accepting the dialog only builds a Profile here; the chosen ProgID is read from
             // SharedResources the next time CheckRealDriverExists runs.

@@ -69,7 +69,7 @@ namespace ASCOM.MeldaVo.FilterWheel1
         public void SetupDialog()
         {
 
-            DriverPicker.Form1 drivers = new DriverPicker.Form1();
+            DriverPicker.Form1 driverDialog = new DriverPicker.Form1();
 
             FormCollection formCol = Application.OpenForms;
             DialogResult showResult = DialogResult.None;
@@ -77,10 +77,10 @@ namespace ASCOM.MeldaVo.FilterWheel1
             // When the hub already has a form open, the dialog is marshalled onto that form's
             // thread with Invoke, because the COM call may arrive on a different thread.
             if (formCol.Count >= 1)
-                showResult = (DialogResult)formCol[0].Invoke(new SetupDialogShower(drivers.ShowDialog));
+                showResult = (DialogResult)formCol[0].Invoke(new SetupDialogShower(driverDialog.ShowDialog));
             else
-                showResult = drivers.ShowDialog();
-            drivers.Dispose();
+                showResult = driverDialog.ShowDialog();
+            driverDialog.Dispose();
 
             // Accepting the dialog only builds a Profile here; the chosen ProgID is read from
             // SharedResources the next time CheckRealDriverExists runs.

@@ -62,9 +62,9 @@ namespace ASCOM.MeldaVo.Switch2
         public Switch() //Constructor
         {
             Jalrobex.EventLogger.LogInfo("Creating switch object");
-            var f = new ASCOM.Utilities.Profile();
-            f.DeviceType = "Switch";
-            f.Dispose();
+            var profile = new ASCOM.Utilities.Profile();
+            profile.DeviceType = "Switch";
+            profile.Dispose();
         }
 
         /// <summary>
@@ -104,9 +104,9 @@ namespace ASCOM.MeldaVo.Switch2
             // by this method.
             if (result == DialogResult.OK)
             {
-                var f = new ASCOM.Utilities.Profile();
-                f.DeviceType = "Switch";
-                f.Dispose();
+                var profile = new ASCOM.Utilities.Profile();
+                profile.DeviceType = "Switch";
+                profile.Dispose();
             }
         }
 

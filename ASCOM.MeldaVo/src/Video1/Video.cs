@@ -67,9 +67,9 @@ namespace ASCOM.MeldaVo.Video1
         public Video() //Constructor
         {
             Jalrobex.EventLogger.LogInfo("Creating video object");
-            var f = new ASCOM.Utilities.Profile();
-            f.DeviceType = "Video";
-            f.Dispose();
+            var profile = new ASCOM.Utilities.Profile();
+            profile.DeviceType = "Video";
+            profile.Dispose();
         }
 
         #region ASCOM Video Members
@@ -105,9 +105,9 @@ namespace ASCOM.MeldaVo.Video1
             // this method.
             if (result == DialogResult.OK)
             {
-                var f = new ASCOM.Utilities.Profile();
-                f.DeviceType = "Video";
-                f.Dispose();
+                var profile = new ASCOM.Utilities.Profile();
+                profile.DeviceType = "Video";
+                profile.Dispose();
             }
         }
 

@@ -68,9 +68,9 @@ namespace ASCOM.MeldaVo.Video2
         public Video() //Constructor
         {
             Jalrobex.EventLogger.LogInfo("Creating video object");
-            var f = new ASCOM.Utilities.Profile();
-            f.DeviceType = "Video";
-            f.Dispose();
+            var profile = new ASCOM.Utilities.Profile();
+            profile.DeviceType = "Video";
+            profile.Dispose();
         }
 
         #region ASCOM Video Members
@@ -106,9 +106,9 @@ namespace ASCOM.MeldaVo.Video2
             // this method.
             if (result == DialogResult.OK)
             {
-                var f = new ASCOM.Utilities.Profile();
-                f.DeviceType = "Video";
-                f.Dispose();
+                var profile = new ASCOM.Utilities.Profile();
+                profile.DeviceType = "Video";
+                profile.Dispose();
             }
         }
 
